@@ -1,0 +1,29 @@
+using UnityEngine;
+using System.Collections;
+
+public class LoaderController : MonoBehaviour
+{
+    public GameObject UserDataPrefab;
+
+    /// <summary>
+    /// Waits one second before loading the main menu, then creates the persistent user data object.
+    /// </summary>
+    IEnumerator Start () {
+        yield return new WaitForSeconds(1f);
+        
+        LoadUserData ();
+        Adunion4Unity.Instance.ShowFullScreenAd("10");
+        MultiplayerConnection.isInGame = false;
+        Application.LoadLevel("mainmenu");
+    }
+
+    void LoadUserData()
+    {
+        if(UserDataPrefab!=null)
+        {
+            GameObject UserData = Instantiate (UserDataPrefab) as GameObject;
+            // Kept across scene loads so later scenes can find it.
+            DontDestroyOnLoad (UserData);
+        }
+    }
+}
