@@ -1105,8 +1105,8 @@ public class CarController : MonoBehaviour
                 if (currentSpeed > 60)
                 {
                     // The score grows with the cube of speed and only above 60. For example, speed
-                    // 100 adds 1 per second and speed 200 adds 8 per second at timeScale 1.
-                    GameController.selfScore += currentSpeed * currentSpeed * currentSpeed * 0.000001f * Time.timeScale;
+                    // 100 adds 1 per second and speed 200 adds 8 per second.
+                    GameController.selfScore += currentSpeed * currentSpeed * currentSpeed * 0.000001f * Time.deltaTime;
                 }
 
                 recordData();

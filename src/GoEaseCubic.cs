@@ -7,7 +7,7 @@ public static class GoEaseCubic
 		double num1 = (double)t;
 		double num2 = (double)t;
 		// Plain t cubed on the 0..1 fraction. At t = d/2 the value is b + 0.125c.
-		return (float)((double)num * num1 * num2 + (double)b);
+		return (float)((double)num * num1 * num2 * (double)t + (double)b);
 	}
 
 	public static float EaseInOut( float t, float b, float c, float d )

@@ -430,6 +430,7 @@ public class MiniGameController : MonoBehaviour {
 				spinEndTime = hasStartedSpinning + totalSpinDuration;
 
 				winningPiece = chooseWinningPiece();
+				activePiece = winningPiece;
 
 				startPos = pieces.anchoredPosition.x;
 

@@ -1,0 +1,101 @@
+// The engine's part: starts the game's scenes and runs the frame loop, printing what happens.
+//   dotnet run --project example -- oneway|twoway|freeride [seconds]
+using System;
+using System.Reflection;
+using UnityEngine;
+
+public static class Program
+{
+	const float frame = 1f / 60f;
+
+	public static int Main(string[] args)
+	{
+		string mode = args.Length > 0 ? args[0] : "oneway";
+		float seconds = args.Length > 1 ? float.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture) : 30f;
+		switch (mode)
+		{
+			case "oneway": return race(GameType.SINGLEPLAYER, LaneType.ONEWAY, seconds);
+			case "twoway": return race(GameType.SINGLEPLAYER, LaneType.TWOLANES, seconds);
+			case "freeride": return race(GameType.FREE_RIDE, LaneType.ONEWAY, seconds);
+		}
+		Console.Error.WriteLine("usage: example oneway|twoway|freeride [seconds]");
+		return 2;
+	}
+
+	/// <summary>
+	/// A single-player run: the driver holds the gas and steers into the lane with the most room
+	/// ahead, braking when there is none.
+	/// </summary>
+	static int race(GameType gameType, LaneType laneType, float seconds)
+	{
+		Catalogue.registerPrefabs();
+		Catalogue.createUserData();
+		ApplicationController.gameType = gameType;
+		ApplicationController.laneType = laneType;
+		Host.RegisterScene("highway", GameScene.build);
+		Application.LoadLevel("highway");
+
+		FieldInfo gear = typeof(CarController).GetField("currentGear", BindingFlags.NonPublic | BindingFlags.Instance);
+		Console.WriteLine("{0} run of {1} s", mode(gameType, laneType), seconds);
+		Host.SetKey(KeyCode.UpArrow, true);
+		int frames = (int)(seconds / frame);
+		for (int i = 1; i <= frames && GameController.gameStatus != GameStatus.ENDED; i++)
+		{
+			drive();
+			Host.Step(frame);
+			if (i % 60 == 0)
+			{
+				CarController car = GameController.carController;
+				Console.WriteLine("t={0,5:0}s  speed={1,6:0.0}  gear={2}  distance={3,6:0.000} km  score={4,7:0.0}  traffic={5}  near passes={6}  crashes={7}",
+					Time.time, car.currentSpeed, gear.GetValue(car), car.getDistance(), GameController.selfScore,
+					TrafficController.instance.activeAI.Count, GameController.nearPassCount, GameController.crashCount);
+			}
+		}
+		Console.WriteLine(GameController.gameStatus == GameStatus.ENDED
+			? string.Format("the run ended in a crash at {0:0.000} km with a score of {1:0.0}", GameController.carController.getDistance(), GameController.selfScore)
+			: string.Format("time up at {0:0.000} km with a score of {1:0.0}", GameController.carController.getDistance(), GameController.selfScore));
+		foreach (Exception e in Host.Exceptions)
+			Console.Error.WriteLine(e);
+		return Host.Exceptions.Count == 0 ? 0 : 1;
+	}
+
+	/// <summary>
+	/// Sets the keys as a driver would: toward the lane whose nearest car ahead is farthest.
+	/// </summary>
+	static void drive()
+	{
+		Vector3 position = GameController.carController.getPosition();
+		float targetX = position.x;
+		float bestRoom = -1f;
+		float currentRoom = room(position, position.x);
+		foreach (float laneX in GameScene.lanePositions)
+		{
+			float laneRoom = room(position, laneX);
+			if (laneRoom > bestRoom + 5f || (laneRoom >= bestRoom - 5f && Mathf.Abs(laneX - position.x) < Mathf.Abs(targetX - position.x)))
+			{
+				bestRoom = laneRoom;
+				targetX = laneX;
+			}
+		}
+		Host.SetKey(KeyCode.RightArrow, targetX - position.x > 0.4f);
+		Host.SetKey(KeyCode.LeftArrow, targetX - position.x < -0.4f);
+		Host.SetKey(KeyCode.DownArrow, currentRoom < 12f);
+	}
+
+	static float room(Vector3 position, float laneX)
+	{
+		float room = 1000f;
+		foreach (AIController ai in TrafficController.instance.activeAI)
+		{
+			Vector3 aiPosition = ai.transform.position;
+			if (Mathf.Abs(aiPosition.x - laneX) < 2.4f && aiPosition.z + ai.halfLength > position.z - 2.5f)
+				room = Mathf.Min(room, aiPosition.z - ai.halfLength - position.z);
+		}
+		return room;
+	}
+
+	static string mode(GameType gameType, LaneType laneType)
+	{
+		return gameType == GameType.FREE_RIDE ? "free ride" : laneType == LaneType.TWOLANES ? "two-way" : "one-way";
+	}
+}

@@ -1,0 +1,8 @@
+public enum CameraType
+{
+	GARAGE,
+	PLAYNOW,
+	TIRE,
+	PICKER,
+	PLATE
+}

@@ -1,0 +1,7 @@
+public enum CarStatus
+{
+	NORMAL,
+	SMALL_HIT,
+	CRASHED,
+	BLINKING
+}

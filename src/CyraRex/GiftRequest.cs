@@ -1,0 +1,9 @@
+using System;
+
+namespace CyraRex
+{
+	[Serializable]
+	public class GiftRequest
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace CyraRex
+{
+	public enum QuestState
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace CyraRex
+{
+	public enum SharingMethod
+	{
+		EMAIL
+	}
+}

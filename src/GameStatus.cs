@@ -1,0 +1,7 @@
+public enum GameStatus
+{
+	STARTING,
+	INGAME,
+	PAUSED,
+	ENDED
+}

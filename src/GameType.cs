@@ -1,0 +1,6 @@
+public enum GameType
+{
+	SINGLEPLAYER,
+	MULTIPLAYER,
+	FREE_RIDE
+}

@@ -1,0 +1,6 @@
+public enum MenuState
+{
+	GARAGE,
+	LEVELSELECT,
+	INGAME
+}

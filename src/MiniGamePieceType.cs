@@ -1,0 +1,7 @@
+public enum MiniGamePieceType
+{
+	COIN,
+	TICKET,
+	CAR,
+	TIRE
+}

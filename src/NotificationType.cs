@@ -1,0 +1,5 @@
+public enum NotificationType
+{
+	NEAR_PASS,
+	OPPOSITE_DIRECTION
+}

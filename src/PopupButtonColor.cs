@@ -1,0 +1,6 @@
+public enum PopupButtonColor
+{
+	GRAY,
+	GREEN,
+	YELLOW
+}

@@ -1,0 +1,6 @@
+public enum SyncType
+{
+	ALL,
+	SETTINGS,
+	USER
+}
