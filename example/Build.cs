@@ -50,7 +50,7 @@ public static class Build
 	/// Fills each public field of the component that is still empty the way a scene's wiring
 	/// would: a GameObject or component field gets a child object of that name (a user-interface
 	/// one under a RectTransform), and a plain serializable record gets a new one, filled the same
-	/// way. Fields the builder set already, arrays and lists are left alone.
+	/// way. Fields the builder (or the engine, for records) set already keep their value, though a record's own empty fields are filled; arrays and lists are left alone.
 	/// </summary>
 	public static T fill<T>(T component) where T : Component
 	{
@@ -75,9 +75,15 @@ public static class Build
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
 			{
 				object value = field.GetValue(target);
-				if (value != null && !(value is UnityEngine.Object && !(UnityEngine.Object)value))
-					continue;
 				Type fieldType = field.FieldType;
+				bool isRecord = fieldType.IsClass && fieldType.IsDefined(typeof(SerializableAttribute), false) && fieldType.GetConstructor(Type.EmptyTypes) != null && !fieldType.IsArray && !(value is System.Collections.IList);
+				if (value != null && !(value is UnityEngine.Object && !(UnityEngine.Object)value))
+				{
+					// The engine gives a component's record fields empty records; they are filled too.
+					if (isRecord && !(value is UnityEngine.Object))
+						fillFields(value, parent);
+					continue;
+				}
 				if (fieldType == typeof(GameObject))
 				{
 					field.SetValue(target, isUI ? ui(field.Name, parent).gameObject : obj(field.Name, parent));
@@ -89,7 +95,7 @@ public static class Build
 						child.AddComponent<RectTransform>();
 					field.SetValue(target, typeof(Transform).IsAssignableFrom(fieldType) ? child.transform : child.AddComponent(fieldType));
 				}
-				else if (fieldType.IsClass && fieldType.IsDefined(typeof(SerializableAttribute), false) && fieldType.GetConstructor(Type.EmptyTypes) != null && !fieldType.IsArray && !(value is System.Collections.IList))
+				else if (isRecord)
 				{
 					object record = Activator.CreateInstance(fieldType);
 					fillFields(record, parent);

@@ -17,6 +17,8 @@ public static class Program
 			case "oneway": return race(GameType.SINGLEPLAYER, LaneType.ONEWAY, seconds);
 			case "twoway": return race(GameType.SINGLEPLAYER, LaneType.TWOLANES, seconds);
 			case "freeride": return race(GameType.FREE_RIDE, LaneType.ONEWAY, seconds);
+			case "boot": return BootRun.run();
+			case "multiplayer": return MultiplayerRun.run(args);
 		}
 		Console.Error.WriteLine("usage: example oneway|twoway|freeride [seconds]");
 		return 2;

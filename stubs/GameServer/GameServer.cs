@@ -213,7 +213,7 @@ public class GameServer : IDisposable
 
 	static JsonObject car(Dictionary<string, string> f) => new JsonObject
 	{
-		["model"] = num(f, "car_model"), ["color"] = num(f, "car_color"), ["decal"] = num(f, "car_decal"), ["tire"] = num(f, "car_tire"),
+		["model"] = str(f, "car_model"), ["color"] = num(f, "car_color"), ["decal"] = num(f, "car_decal"), ["tire"] = num(f, "car_tire"),
 		["plate"] = str(f, "car_plate"), ["maxSpeed"] = flt(f, "car_maxspeed"), ["acceleration"] = flt(f, "car_acceleration"),
 		["handling"] = flt(f, "car_handling"), ["braking"] = flt(f, "car_braking"), ["nitro"] = flt(f, "car_nitro"),
 	};

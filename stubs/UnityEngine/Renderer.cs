@@ -41,7 +41,8 @@ namespace UnityEngine
 			{
 				if (!m_Instanced)
 				{
-					m_Materials[0] = Instance(sharedMaterial);
+					Material shared = sharedMaterial;
+					m_Materials[0] = Instance(shared);
 					m_Instanced = true;
 				}
 				return m_Materials[0];
