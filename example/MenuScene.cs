@@ -124,11 +124,11 @@ public static class MenuScene
 		MiniGameController miniGame = Build.fill(Build.ui("MiniGame", canvas).gameObject.AddComponent<MiniGameController>());
 		miniGame.pieceDatas = new[]
 		{
-			new MiniGamePieceData { type = MiniGamePieceType.COIN, amount = 500, realCount = 6, waitDuration = 3f },
-			new MiniGamePieceData { type = MiniGamePieceType.COIN, amount = 2000, realCount = 3, waitDuration = 7f },
+			new MiniGamePieceData { type = MiniGamePieceType.COIN, amount = 500, realCount = 6, waitDuration = 3f, particleGO = miniGame.coinRain3Seconds },
+			new MiniGamePieceData { type = MiniGamePieceType.COIN, amount = 2000, realCount = 3, waitDuration = 7f, particleGO = miniGame.coinRain7Seconds },
 			new MiniGamePieceData { type = MiniGamePieceType.TICKET, amount = 1, realCount = 4 },
 			new MiniGamePieceData { type = MiniGamePieceType.TIRE, amount = 1, realCount = 2 },
-			new MiniGamePieceData { type = MiniGamePieceType.CAR, amount = 1, realCount = 1 }
+			new MiniGamePieceData { type = MiniGamePieceType.CAR, amount = 1, realCount = 1, particleGO = miniGame.confettiRain2Seconds }
 		};
 		for (int i = 0; i < miniGame.pieceDatas.Length; i++)
 		{
@@ -145,6 +145,7 @@ public static class MenuScene
 		Build.inactive(miniGame.coinRain3Seconds);
 		Build.inactive(miniGame.coinRain7Seconds);
 		Build.inactive(miniGame.confettiRain2Seconds);
+		moveInto(miniGame.container, miniGame.pieces, miniGame.topPin, miniGame.bottomPin, miniGame.ticketCountLabel, miniGame.freeTicketLabel, miniGame.fadeSprite);
 		Build.inactive(miniGame.container.gameObject);
 	}
 
@@ -153,8 +154,12 @@ public static class MenuScene
 		InviteController invite = Build.fill(Build.ui("Invite", canvas).gameObject.AddComponent<InviteController>());
 		invite.keyOn = new Image[3];
 		for (int i = 0; i < invite.keyOn.Length; i++)
+		{
 			invite.keyOn[i] = Build.ui("key" + i, invite.container.transform).gameObject.AddComponent<Image>();
+			invite.keyOn[i].fillAmount = 0f;
+		}
 		invite.appIcons = new[] { new InviteController.InviteAppIcon { method = CyraRex.SharingMethod.EMAIL, gameObject = Build.ui("email", invite.container.transform).gameObject } };
+		moveInto(invite.container.transform, invite.linkText);
 		Build.inactive(invite.container);
 	}
 
@@ -167,6 +172,16 @@ public static class MenuScene
 		Build.inactive(template.gameObject);
 		popup.buttonTemplate = template;
 		popup.buttonColors = new[] { Color.gray, Color.green, Color.yellow };
+		moveInto(popup.container.transform, popup.titleLabel, popup.messageLabel, popup.buttonsContainer);
 		Build.inactive(popup.container);
+	}
+
+	/// <summary>
+	/// Puts parts that Build.fill made beside a screen's container inside it, so they hide with it.
+	/// </summary>
+	static void moveInto(Transform container, params Component[] parts)
+	{
+		foreach (Component part in parts)
+			part.transform.SetParent(container, false);
 	}
 }

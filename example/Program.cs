@@ -17,6 +17,9 @@ public static class Program
 			case "oneway": return race(GameType.SINGLEPLAYER, LaneType.ONEWAY, seconds);
 			case "twoway": return race(GameType.SINGLEPLAYER, LaneType.TWOLANES, seconds);
 			case "freeride": return race(GameType.FREE_RIDE, LaneType.ONEWAY, seconds);
+			case "menu": return MenuRun.menu();
+			case "wheel": return MenuRun.wheel();
+			case "invite": return MenuRun.invite();
 		}
 		Console.Error.WriteLine("usage: example oneway|twoway|freeride [seconds]");
 		return 2;

@@ -1,4 +1,4 @@
-// Stand-in for the game engine's scripting API (UnityEngine): AnimationCurve and Keyframe; Evaluate interpolates linearly between keys and clamps outside them.
+// Stand-in for the game engine's scripting API (UnityEngine): AnimationCurve and Keyframe; Evaluate interpolates between keys along their tangents (cubic Hermite, as the engine does) and clamps outside them.
 using System;
 
 namespace UnityEngine
@@ -54,15 +54,21 @@ namespace UnityEngine
 				Keyframe a = m_Keys[i - 1], b = m_Keys[i];
 				if (time > b.time) continue;
 				float span = b.time - a.time;
-				return span <= 0f ? b.value : a.value + (b.value - a.value) * (time - a.time) / span;
+				if (span <= 0f) return b.value;
+				float t = (time - a.time) / span, t2 = t * t, t3 = t2 * t;
+				return (2f * t3 - 3f * t2 + 1f) * a.value + (t3 - 2f * t2 + t) * span * a.outTangent
+					+ (-2f * t3 + 3f * t2) * b.value + (t3 - t2) * span * b.inTangent;
 			}
 			return last.value;
 		}
 
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-			new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			float slope = (valueEnd - valueStart) / (timeEnd - timeStart);
+			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
+		}
 
-		/// <summary>Evaluated linearly too in the stand-in.</summary>
+		/// <summary>Flat tangents at both ends: slow in, slow out.</summary>
 		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
 			new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 	}
