@@ -1,5 +1,5 @@
 // The engine's part: starts the game's scenes and runs the frame loop, printing what happens.
-//   dotnet run --project example -- oneway|twoway|freeride [seconds]
+//   dotnet run --project example -- oneway|twoway|freeride [seconds] | boot | multiplayer [room] [user] | menu | wheel | invite
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -19,8 +19,11 @@ public static class Program
 			case "freeride": return race(GameType.FREE_RIDE, LaneType.ONEWAY, seconds);
 			case "boot": return BootRun.run();
 			case "multiplayer": return MultiplayerRun.run(args);
+			case "menu": return MenuRun.menu();
+			case "wheel": return MenuRun.wheel();
+			case "invite": return MenuRun.invite();
 		}
-		Console.Error.WriteLine("usage: example oneway|twoway|freeride [seconds]");
+		Console.Error.WriteLine("usage: example oneway|twoway|freeride [seconds] | boot | multiplayer [room] [user] | menu | wheel | invite");
 		return 2;
 	}
 
