@@ -32,7 +32,7 @@ public static class Catalogue
 		return new List<CarData>
 		{
 			car("hatchback", 0, 150f, 30f, 100f, 120f, 2f, false),
-			car("sedan", 15000, 170f, 35f, 110f, 130f, 3f, false),
+			car("sedan", 0, 170f, 35f, 110f, 130f, 3f, false),
 			car("muscle", 40000, 195f, 45f, 120f, 150f, 4f, true),
 			car("audi_r8", 90000, 220f, 55f, 140f, 170f, 5f, true)
 		};

@@ -10,9 +10,9 @@ public class DataTests
 	public void carStatsAndPricesFollowTheStoredUpgradeLevels()
 	{
 		Fixture.start();
-		CarData car = ApplicationController.getCarWithModel("sedan");
-		Assert.Equal(170f, car.upgradedMaxSpeed);
-		Assert.Equal(1500, car.upgradeAccelerationPrice);
+		CarData car = ApplicationController.getCarWithModel("muscle");
+		Assert.Equal(195f, car.upgradedMaxSpeed);
+		Assert.Equal(4000, car.upgradeAccelerationPrice);
 
 		car.increaseAccelerationUpgradeLevel();
 		car.increaseAccelerationUpgradeLevel();
@@ -21,15 +21,15 @@ public class DataTests
 		car.increaseMaxSpeedUpgradeLevel();
 		car.increaseNitroUpgradeLevel();
 
-		Assert.Equal(35f + 6f, car.upgradedAcceleration, 3);
-		Assert.Equal(110f + 7.5f, car.upgradedHandling, 3);
-		Assert.Equal(130f + 7.5f, car.upgradedBraking, 3);
-		Assert.Equal(170f + 7.8f, car.upgradedMaxSpeed, 3);
-		Assert.Equal(4f, car.upgradedNitro, 3);
-		// 15000/10 + 2 * 15000/20 = 3000; braking 15000/15 + 15000/30 = 1500; nitro 3000 + 1500.
-		Assert.Equal(3000, car.upgradeAccelerationPrice);
-		Assert.Equal(1500, car.upgradeBrakingPrice);
-		Assert.Equal(4500, car.upgradeNitroPrice);
+		Assert.Equal(45f + 6f, car.upgradedAcceleration, 3);
+		Assert.Equal(120f + 7.5f, car.upgradedHandling, 3);
+		Assert.Equal(150f + 7.5f, car.upgradedBraking, 3);
+		Assert.Equal(195f + 7.8f, car.upgradedMaxSpeed, 3);
+		Assert.Equal(5f, car.upgradedNitro, 3);
+		// 40000/10 + 2 * 40000/20 = 8000; braking 40000/15 + 40000/30 = 4000; nitro 8000 + 4000.
+		Assert.Equal(8000, car.upgradeAccelerationPrice);
+		Assert.Equal(4000, car.upgradeBrakingPrice);
+		Assert.Equal(12000, car.upgradeNitroPrice);
 	}
 
 	[Fact]
@@ -37,17 +37,17 @@ public class DataTests
 	{
 		Fixture.start();
 		CarData free = ApplicationController.getCarWithModel("hatchback");
-		CarData sedan = ApplicationController.getCarWithModel("sedan");
+		CarData muscle = ApplicationController.getCarWithModel("muscle");
 		Assert.True(free.isPurchased);
-		Assert.False(sedan.isPurchased);
-		sedan.isPurchased = true;
-		Assert.True(sedan.isPurchased);
+		Assert.False(muscle.isPurchased);
+		muscle.isPurchased = true;
+		Assert.True(muscle.isPurchased);
 
-		Assert.Same(sedan.availableColors[0], sedan.lastSelectedColor);
-		sedan.lastSelectedColor = sedan.availableColors[1];
-		sedan.lastSelectedTire = sedan.availableTires[2];
-		Assert.Same(sedan.availableColors[1], sedan.lastSelectedColor);
-		Assert.Same(sedan.availableTires[2], sedan.lastSelectedTire);
+		Assert.Same(muscle.availableColors[0], muscle.lastSelectedColor);
+		muscle.lastSelectedColor = muscle.availableColors[1];
+		muscle.lastSelectedTire = muscle.availableTires[2];
+		Assert.Same(muscle.availableColors[1], muscle.lastSelectedColor);
+		Assert.Same(muscle.availableTires[2], muscle.lastSelectedTire);
 		Assert.Same(free.availableColors[0], free.lastSelectedColor);
 	}
 

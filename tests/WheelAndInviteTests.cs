@@ -98,13 +98,13 @@ public class WheelAndInviteTests
 		data.miniGameSpinCount = 1;
 		won = spin(openWheel(2, 1));
 		Assert.Equal(MiniGamePieceType.CAR, won.data.type);
-		Assert.True(ApplicationController.getCarWithModel("sedan").isPurchased);
+		Assert.True(guaranteed.isPurchased);
 		Assert.True(won.viewCarButton.activeSelf);
 		won.buttonViewCarClicked();
 		Assert.False(MiniGameController.isOpen);
-		Assert.Equal("sedan", GarageController.instance.shownCarModel);
+		Assert.Equal(guaranteed.model, GarageController.instance.shownCarModel);
 		Host.Step();
-		Assert.Equal("sedan", GarageController.instance.carPosition.GetComponentInChildren<CarController>().model);
+		Assert.Equal(guaranteed.model, GarageController.instance.carPosition.GetComponentInChildren<CarController>().model);
 		Fixture.noErrors();
 	}
 
