@@ -117,7 +117,8 @@ public static class GameScene
 		traffic.lanePositions = lanePositions;
 		traffic.activeAI = new List<AIController>();
 		traffic.usableAI = new List<AIController>();
-		for (int i = 0; i < trafficCount; i++)
+		// As many cars as TrafficController ever lets on the road at once (its count cycles up to 14).
+		for (int i = 0; i < 14; i++)
 			aiCar(traffic.transform, i);
 	}
 

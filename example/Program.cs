@@ -17,6 +17,8 @@ public static class Program
 			case "oneway": return race(GameType.SINGLEPLAYER, LaneType.ONEWAY, seconds);
 			case "twoway": return race(GameType.SINGLEPLAYER, LaneType.TWOLANES, seconds);
 			case "freeride": return race(GameType.FREE_RIDE, LaneType.ONEWAY, seconds);
+			case "studio": return StudioScene.run(false);
+			case "tirestudio": return StudioScene.run(true);
 		}
 		Console.Error.WriteLine("usage: example oneway|twoway|freeride [seconds]");
 		return 2;
