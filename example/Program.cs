@@ -1,5 +1,5 @@
 // The engine's part: starts the game's scenes and runs the frame loop, printing what happens.
-//   dotnet run --project example -- oneway|twoway|freeride [seconds] | boot | multiplayer [room] [user] | menu | wheel | invite
+//   dotnet run --project example -- oneway|twoway|freeride [seconds] | boot | multiplayer [room] [user] | menu | wheel | invite | studio | tirestudio
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -22,8 +22,10 @@ public static class Program
 			case "menu": return MenuRun.menu();
 			case "wheel": return MenuRun.wheel();
 			case "invite": return MenuRun.invite();
+			case "studio": return StudioScene.run(false);
+			case "tirestudio": return StudioScene.run(true);
 		}
-		Console.Error.WriteLine("usage: example oneway|twoway|freeride [seconds] | boot | multiplayer [room] [user] | menu | wheel | invite");
+		Console.Error.WriteLine("usage: example oneway|twoway|freeride [seconds] | boot | multiplayer [room] [user] | menu | wheel | invite | studio | tirestudio");
 		return 2;
 	}
 
