@@ -75,9 +75,15 @@ public static class Program
 		float targetX = position.x;
 		float bestRoom = -1f;
 		float currentRoom = room(position, position.x);
-		foreach (float laneX in GameScene.lanePositions)
+		// Right to left, so that on a tie the driver keeps to the right, out of oncoming traffic.
+		for (int lane = GameScene.lanePositions.Length - 1; lane >= 0; lane--)
 		{
+			float laneX = GameScene.lanePositions[lane];
+			// The way there must be free too: the room of a lane counts every lane crossed.
 			float laneRoom = room(position, laneX);
+			foreach (float crossedX in GameScene.lanePositions)
+				if (Mathf.Abs(crossedX - position.x) > 1.2f && crossedX > Mathf.Min(laneX, position.x) && crossedX < Mathf.Max(laneX, position.x))
+					laneRoom = Mathf.Min(laneRoom, room(position, crossedX));
 			if (laneRoom > bestRoom + 5f || (laneRoom >= bestRoom - 5f && Mathf.Abs(laneX - position.x) < Mathf.Abs(targetX - position.x)))
 			{
 				bestRoom = laneRoom;
@@ -86,7 +92,7 @@ public static class Program
 		}
 		Host.SetKey(KeyCode.RightArrow, targetX - position.x > 0.4f);
 		Host.SetKey(KeyCode.LeftArrow, targetX - position.x < -0.4f);
-		Host.SetKey(KeyCode.DownArrow, currentRoom < 12f);
+		Host.SetKey(KeyCode.DownArrow, currentRoom < GameController.carController.currentSpeed * 0.25f);
 	}
 
 	static float room(Vector3 position, float laneX)
@@ -95,8 +101,9 @@ public static class Program
 		foreach (AIController ai in TrafficController.instance.activeAI)
 		{
 			Vector3 aiPosition = ai.transform.position;
+			// An oncoming car closes the gap about four times as fast.
 			if (Mathf.Abs(aiPosition.x - laneX) < 2.4f && aiPosition.z + ai.halfLength > position.z - 2.5f)
-				room = Mathf.Min(room, aiPosition.z - ai.halfLength - position.z);
+				room = Mathf.Min(room, (aiPosition.z - ai.halfLength - position.z) / (ai.isSameDirection ? 1f : 4f));
 		}
 		return room;
 	}
