@@ -117,7 +117,7 @@ public static class MenuRun
 
 		garage.buttonNextCarClicked();
 		settle(1f);
-		Console.WriteLine("next car: garage shows {0} (owned {1}), selected car stays {2}", garage.shownCarModel, ApplicationController.getCarWithModel(garage.shownCarModel).isPurchased, data.lastSelectedCarModel);
+		Console.WriteLine("next car: garage shows {0} (owned {1}), selected car {2}", garage.shownCarModel, ApplicationController.getCarWithModel(garage.shownCarModel).isPurchased, data.lastSelectedCarModel);
 
 		garage.buttonPlayClicked();
 		settle(1f);
