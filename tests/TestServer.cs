@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 
 /// <summary>
 /// The game-server stand-in on a free local port with its own copy of the settings file, and the
@@ -13,14 +11,10 @@ public static class TestServer
 
 	public static GameServer start()
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
 		settingsPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N") + ".json");
 		Directory.CreateDirectory(Path.GetDirectoryName(settingsPath));
 		File.Copy(Path.Combine(AppContext.BaseDirectory, "settings.json"), settingsPath);
-		GameServer server = new GameServer(port, settingsPath);
+		GameServer server = new GameServer(MenuRun.freePort(), settingsPath);
 		server.Start();
 		use(server);
 		return server;

@@ -33,5 +33,4 @@ namespace UnityEngine
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	/// <summary>Resumes next frame (there is no separate physics step here).</summary>
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 }

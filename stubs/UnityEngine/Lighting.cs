@@ -1,15 +1,6 @@
-// Stand-in for the game engine's scripting API (UnityEngine): lighting holders — Light, LightProbeGroup, LightProbes, LightmapData, LightmapSettings, RenderSettings.
+// Stand-in for the game engine's scripting API (UnityEngine): lighting holders — LightProbeGroup, LightProbes, LightmapData, LightmapSettings, RenderSettings.
 namespace UnityEngine
 {
-	public sealed class Light : Behaviour
-	{
-		[SerializeField] internal Color m_Color = Color.white;
-		[SerializeField] internal float m_Intensity = 1f;
-
-		public Color color { get => m_Color; set => m_Color = value; }
-		public float intensity { get => m_Intensity; set => m_Intensity = value; }
-	}
-
 	public sealed class LightProbeGroup : Component { }
 
 	public sealed class LightProbes : Object { }

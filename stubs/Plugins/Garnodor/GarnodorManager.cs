@@ -18,24 +18,6 @@ public class GarnodorManager
 	public static event Action<string> consumePurchaseFailedEvent;
 	public static event Action<QueryInventoryResult> queryInventorySucceededEvent;
 
-	public static void raisePurchaseSucceeded(Purchase purchase)
-	{
-		if (purchaseSucceededEvent != null)
-			purchaseSucceededEvent(purchase);
-	}
-
-	public static void raisePurchaseFailed(string error, int response)
-	{
-		if (purchaseFailedEvent != null)
-			purchaseFailedEvent(error, response);
-	}
-
-	public static void raiseConsumePurchaseSucceeded(Purchase purchase)
-	{
-		if (consumePurchaseSucceededEvent != null)
-			consumePurchaseSucceededEvent(purchase);
-	}
-
 	public static void raiseQueryInventorySucceeded(QueryInventoryResult result)
 	{
 		if (queryInventorySucceededEvent != null)

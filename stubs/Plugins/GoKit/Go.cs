@@ -40,8 +40,6 @@ public class GoTween
 	Vector3 start;
 	bool started;
 
-	public bool isComplete { get { return elapsed >= duration; } }
-
 	public GoTween(Transform target, float duration, GoTweenConfig config)
 	{
 		this.target = target;

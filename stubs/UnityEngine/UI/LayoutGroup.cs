@@ -1,4 +1,4 @@
-// Stand-in for the game engine's scripting API (UnityEngine.UI): horizontal and vertical layout groups, plain holders (no layout is computed).
+// Stand-in for the game engine's scripting API (UnityEngine.UI): the horizontal layout group, plain holders (no layout is computed).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -11,6 +11,4 @@ namespace UnityEngine.UI
 	}
 
 	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-
-	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 }
