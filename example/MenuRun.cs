@@ -141,11 +141,20 @@ public static class MenuRun
 		Console.WriteLine("  buy coins_small: the store stand-in leaves it unpaid, coins {0}", data.coins);
 		store.buttonCloseClicked();
 
-		levels.buttonLevelClicked("highway");
-		Console.WriteLine("tap highway (price 0): unlocked {0}, coins {1}", levels.levelFromID("highway").isUnlocked, data.coins);
-		levels.buttonLevelClicked("highway");
+		// The game grants coins through the coin store, which stays unpaid here.
+		data.addCoins(5000, DataController.CoinTransactionType.STOREPURCHASE);
+		Console.WriteLine("the demo gives 5,000 coins, as a paid coin pack would");
+		LevelData desert = levels.levelFromID("desert");
+		levels.buttonLevelClicked("desert");
+		Console.WriteLine("tap desert: unlocked {0}, coins {1}", desert.isUnlocked, data.coins);
+		levels.buttonLevelClicked("desert");
+		while (desert.downloader != null && !desert.downloader.isDone)
+		{
+			Console.WriteLine("  downloading: label {0}, overlay {1:0.00}", desert.downloadLabel.text, desert.downloadProgress.fillAmount);
+			settle(0.05f);
+		}
 		settle(0.5f);
-		Console.WriteLine("tap highway again: selected {0}, mode select open {1}", ApplicationController.selectedLevel, ModeSelectController.instance.container.activeSelf);
+		Console.WriteLine("tap desert again: downloaded {0}, selected {1}, mode select open {2}", desert.isDownloaded, ApplicationController.selectedLevel, ModeSelectController.instance.container.activeSelf);
 
 		ModeSelectController.instance.buttonOneWayClicked();
 		settle(3f);
