@@ -781,12 +781,9 @@ public class CarController : MonoBehaviour
             totalGasDuration = 0.0f;
             carTransform.eulerAngles = Vector3.zero;
             carTransform.Translate(new Vector3(0f, 0f, currentSpeed) * Time.deltaTime * speedFactor, Space.World);
-            if (currentSpeed > 0)
-            {
-                // Deceleration is 100 units per second, floored at 0. For example, a speed of 150
-                // stops in 1.5 seconds.
-                currentSpeed = Mathf.Max(currentSpeed - Time.deltaTime * 100, 0f);
-            }
+            // Speed moves toward 0 by 100 units per second. For example, a speed of 150 stops in
+            // 1.5 seconds, and a car thrown backwards by a head-on crash comes to rest too.
+            currentSpeed = Mathf.MoveTowards(currentSpeed, 0f, Time.deltaTime * 100);
             recordData();
         }
         else

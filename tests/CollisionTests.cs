@@ -30,6 +30,10 @@ public class CollisionTests
 		Assert.Equal(2, GameController.crashCount);
 		Assert.Equal(CarStatus.CRASHED, car.carStatus);
 		Assert.Equal(GameStatus.ENDED, GameController.gameStatus);
+		// Thrown backwards by the head-on hit, the wreck comes to rest.
+		Assert.True(car.currentSpeed < 0f);
+		Host.Run(1f);
+		Assert.Equal(0f, car.currentSpeed);
 		Fixture.noErrors();
 	}
 
