@@ -23,7 +23,10 @@ public class DrivingTests
 		}
 		Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7 }, gears);
 		Assert.InRange(top, 219.5f, 220f);
-		Assert.True(GameController.selfScore > 0f);
+		// At 220 the score grows by 220³ / 10⁶, about 10.6, a second.
+		float score = GameController.selfScore;
+		Host.Run(1f);
+		Assert.InRange(GameController.selfScore - score, 10.3f, 10.7f);
 
 		Host.SetKey(KeyCode.Space, true);
 		Assert.True(Race.until(() => GameController.isNitroActive, 0.1f));
