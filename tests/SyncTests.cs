@@ -25,7 +25,7 @@ public class SyncTests
 
 	static void serverSkus(params string[] skus)
 	{
-		JsonNode json = JsonNode.Parse(File.ReadAllText(TestServer.settingsPath));
+		JsonNode json = JsonNode.Parse(File.ReadAllText(TestServer.settingsPath), null, new System.Text.Json.JsonDocumentOptions { CommentHandling = System.Text.Json.JsonCommentHandling.Skip });
 		JsonArray list = new JsonArray();
 		foreach (string sku in skus)
 			list.Add(sku);

@@ -6,6 +6,7 @@ using System.IO;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -123,7 +124,7 @@ public class GameServer : IDisposable
 			if (uuid != "") uuids[uuid] = u.id;
 			remember(u, f);
 		}
-		var settings = JsonNode.Parse(File.ReadAllText(settingsPath));
+		var settings = JsonNode.Parse(File.ReadAllText(settingsPath), null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip });
 		return new JsonObject { ["settings"] = settings, ["userID"] = u.id, ["pass"] = u.pass };
 	}
 
