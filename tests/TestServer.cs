@@ -14,10 +14,7 @@ public static class TestServer
 		settingsPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N") + ".json");
 		Directory.CreateDirectory(Path.GetDirectoryName(settingsPath));
 		File.Copy(Path.Combine(AppContext.BaseDirectory, "settings.json"), settingsPath);
-		GameServer server = new GameServer(MenuRun.freePort(), settingsPath);
-		server.Start();
-		use(server);
-		return server;
+		return MenuRun.startServer(settingsPath);
 	}
 
 	public static void use(GameServer server)
