@@ -426,7 +426,9 @@ public class AIController : MonoBehaviour
     void handleLaneChange()
     {
         // Tried at most once per car, since didSwitchLane is set even when the target lane is
-        // occupied. distanceToPlayer and positionZ here still hold the previous frame's values.
+        // occupied.
+        positionZ = aiTransform.position.z;
+        distanceToPlayer = (positionZ - playerTransform.position.z) + halfLength;
         if (willSwitchLane && !didSwitchLane && distanceToPlayer < 77)
         {
             int newLaneIndex = findLaneToSwitch();

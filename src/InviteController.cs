@@ -202,8 +202,7 @@ public class InviteController : MonoBehaviour
         float startTime = Time.time;
         float duration = 0.3f;
         float endTime = startTime + (duration * keyOn.Length);
-        // Indexes keyOn directly, so this count must not exceed keyOn.Length.
-        int codeCount = ApplicationController.instance.syncedData.campaignAudiR8Count;
+        int codeCount = Mathf.Min(ApplicationController.instance.syncedData.campaignAudiR8Count, keyOn.Length);
         
         //while active
         while (Time.time <= endTime)

@@ -381,8 +381,9 @@ public class MultiplayerUIController : MonoBehaviour {
         endingSelfWins.text = DataController.instance.wins.ToString();
         endingOpponentWins.text = MultiplayerConnection.GameData.Opponent.Wins.ToString("N0");
 
-        // The record badge only appears when this call reports a new best.
-        if (DataController.instance.setHighScoreForDistance(MultiplayerConnection.SelectedRoomType.TargetDistance, GameController.multiplayerSelfFinishTime)) {
+        // A race ended by the player's crash sets no best time; otherwise the record badge only
+        // appears when this call reports a new best.
+        if (GameController.carController.carStatus != CarStatus.CRASHED && DataController.instance.setHighScoreForDistance(MultiplayerConnection.SelectedRoomType.TargetDistance, GameController.multiplayerSelfFinishTime)) {
             endingSelfNewHighScore.SetActive(true);
         }
 

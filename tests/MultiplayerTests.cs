@@ -136,6 +136,7 @@ public class MultiplayerTests : IDisposable
 			finishAndSave();
 			Assert.Equal(1f, GameController.carController.getDistance(), 1);
 			Assert.True(screen.endingSelfWin.activeSelf);
+			Assert.True(screen.endingSelfNewHighScore.activeSelf);
 			Assert.Equal(100, DataController.instance.coins);
 			Assert.Equal(1, DataController.instance.wins);
 			float[] recorded = GameController.multiplayerDataCar.ToArray();
@@ -155,8 +156,25 @@ public class MultiplayerTests : IDisposable
 			Assert.InRange(GameController.multiplayerOpponentFinishTime, 1f, GameController.multiplayerSelfFinishTime);
 			Assert.True(screen.endingOpponentWin.activeSelf);
 			Assert.False(screen.endingSelfWin.activeSelf);
+			Assert.True(screen.endingSelfNewHighScore.activeSelf);
 			Assert.Equal(-100, DataController.instance.coins);
 			Fixture.noErrors();
 		}
+	}
+
+	[Fact]
+	public void aCrashLosesTheRaceAndStoresNoBestTime()
+	{
+		race(5, new float[0], null);
+		stepUntilRaceTime(0.5f);
+		GameController.carController.hasExtraLife = false;
+		GameController.instance.playerMadeCrash(CollisionType.LEFT, null);
+		MultiplayerUIController screen = GameController.instance.multiplayerUIController;
+		Assert.True(MultiplayerConnection.GameData.SelfFinished);
+		Assert.True(screen.endingOpponentWin.activeSelf);
+		Assert.False(screen.endingSelfNewHighScore.activeSelf);
+		// Nothing was stored, so any time is a new best.
+		Assert.True(DataController.instance.setHighScoreForDistance(1, 1000f));
+		Fixture.noErrors();
 	}
 }

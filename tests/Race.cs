@@ -7,12 +7,12 @@ using UnityEngine;
 /// </summary>
 public static class Race
 {
-	public static void start(LaneType laneType = LaneType.ONEWAY, string model = null)
+	public static void start(LaneType laneType = LaneType.ONEWAY, string model = null, GameType gameType = GameType.SINGLEPLAYER)
 	{
 		Fixture.start();
 		if (model != null)
 			DataController.instance.lastSelectedCarModel = model;
-		ApplicationController.gameType = GameType.SINGLEPLAYER;
+		ApplicationController.gameType = gameType;
 		ApplicationController.laneType = laneType;
 		UnityEngine.Random.seed = 7;
 		Host.RegisterScene("highway", GameScene.build);

@@ -102,4 +102,42 @@ public class RoadAndTrafficTests
 		Assert.Equal(-200f, behind.transform.position.z);
 		Fixture.noErrors();
 	}
+
+	[Fact]
+	public void aCarThatWillSwitchLanesDoesSoWhenThePlayerIsWithin77()
+	{
+		CarController car = Race.startEmpty();
+		AIController ai = Race.place(1, GameScene.lanePositions[1], 150f, 20f);
+		ai.willSwitchLane = true;
+		Host.SetKey(KeyCode.UpArrow, true);
+		Assert.True(Race.until(() => ai.currentLaneIndex != 1, 20f));
+		Assert.InRange(ai.transform.position.z + ai.halfLength - car.getPosition().z, 70f, 77f);
+		Host.Run(3.1f);
+		Assert.Equal(GameScene.lanePositions[ai.currentLaneIndex], ai.transform.position.x, 1);
+		Fixture.noErrors();
+	}
+
+	[Fact]
+	public void freeRideTrafficFollowsTheFreeModeSpeedUnlikeOneWay()
+	{
+		foreach (GameType gameType in new[] { GameType.FREE_RIDE, GameType.SINGLEPLAYER })
+		{
+			Race.start(gameType: gameType);
+			GameController.instance.freeModeSpeed = 1f;
+			float top = GameController.carController.cachedCarData.upgradedMaxSpeed;
+			// With freeModeSpeed 1, free ride traffic runs 50 to 10 below the top speed.
+			float min = gameType == GameType.FREE_RIDE ? top - 50f : 10f + top / 5f;
+			float max = gameType == GameType.FREE_RIDE ? top - 10f : 50f + top / 5f;
+			HashSet<AIController> seen = new HashSet<AIController>();
+			for (int i = 0; i < 60 * 8; i++)
+			{
+				Host.Step();
+				foreach (AIController ai in TrafficController.instance.activeAI)
+					if (seen.Add(ai))
+						Assert.InRange(ai.speed, min - 5f, max);
+			}
+			Assert.True(seen.Count > 3);
+			Fixture.noErrors();
+		}
+	}
 }

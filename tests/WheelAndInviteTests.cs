@@ -184,4 +184,15 @@ public class WheelAndInviteTests
 		Assert.Contains("/cmd/getbatch?user_id=1001&pass=secret", requests);
 		Fixture.noErrors();
 	}
+
+	[Fact]
+	public void theInviteScreenFillsEveryKeyWhenTheCountPassesThem()
+	{
+		MenuTests.openMenu();
+		ApplicationController.instance.syncedData.campaignAudiR8Count = 4;
+		InviteController.display();
+		Host.Run(1f);
+		Assert.Equal(new[] { 1f, 1f, 1f }, Array.ConvertAll(InviteController.instance.keyOn, key => key.fillAmount));
+		Fixture.noErrors();
+	}
 }
