@@ -119,7 +119,12 @@ public static class Catalogue
 
 	static GameObject particlePrefab(string name)
 	{
-		return Host.Prefab(delegate { return Build.add<ParticleSystem>(name).gameObject; });
+		return Host.Prefab(delegate
+		{
+			ParticleSystem particle = Build.add<ParticleSystem>(name);
+			particle.playOnAwake = false;
+			return particle.gameObject;
+		});
 	}
 
 	/// <summary>
@@ -146,6 +151,7 @@ public static class Catalogue
 		{
 			ExhaustController exhaust = Build.add<ExhaustController>("exhaust");
 			exhaust.flame = exhaust.gameObject.AddComponent<ParticleSystem>();
+			exhaust.flame.playOnAwake = false;
 			return exhaust.gameObject;
 		}));
 	}

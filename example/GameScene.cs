@@ -51,9 +51,11 @@ public static class GameScene
 		MultiplayerUIController multiplayerUI = null;
 		if (ApplicationController.gameType == GameType.MULTIPLAYER)
 			multiplayerUI = buildMultiplayerUI(canvas);
+		Build.inactive(Build.fill(Build.ui("Loading", canvas).gameObject.AddComponent<LoadingController>()).container);
 
 		GameController game = Build.add<GameController>("GameController");
 		game.crashParticle = Build.add<ParticleSystem>("crashParticle", game.transform);
+		game.crashParticle.playOnAwake = false;
 		game.multiplayerUIController = multiplayerUI;
 	}
 

@@ -141,20 +141,13 @@ public static class MenuRun
 		Console.WriteLine("  buy coins_small: the store stand-in leaves it unpaid, coins {0}", data.coins);
 		store.buttonCloseClicked();
 
-		// The game grants coins through the coin store, which stays unpaid here.
-		data.addCoins(5000, DataController.CoinTransactionType.STOREPURCHASE);
-		Console.WriteLine("the demo gives 5,000 coins, as a paid coin pack would");
-		LevelData desert = levels.levelFromID("desert");
-		levels.buttonLevelClicked("desert");
-		Console.WriteLine("tap desert: unlocked {0}, coins {1}", desert.isUnlocked, data.coins);
-		levels.buttonLevelClicked("desert");
-		while (desert.downloader != null && !desert.downloader.isDone)
-		{
-			Console.WriteLine("  downloading: label {0}, overlay {1:0.00}", desert.downloadLabel.text, desert.downloadProgress.fillAmount);
-			settle(0.05f);
-		}
+		// A new player goes on with the free first level.
+		LevelData highway = levels.levelFromID("highway");
+		levels.buttonLevelClicked("highway");
+		Console.WriteLine("tap highway: unlocked {0} for {1} coins, coins {2}", highway.isUnlocked, highway.price, data.coins);
+		levels.buttonLevelClicked("highway");
 		settle(0.5f);
-		Console.WriteLine("tap desert again: downloaded {0}, selected {1}, mode select open {2}", desert.isDownloaded, ApplicationController.selectedLevel, ModeSelectController.instance.container.activeSelf);
+		Console.WriteLine("tap highway again: selected {0}, mode select open {1}", ApplicationController.selectedLevel, ModeSelectController.instance.container.activeSelf);
 
 		ModeSelectController.instance.buttonOneWayClicked();
 		settle(3f);
@@ -167,17 +160,12 @@ public static class MenuRun
 	{
 		GameServer server = startServer();
 		launch();
-		UnityEngine.Random.seed = 7;
-		DataController data = DataController.instance;
 		MiniGameController miniGame = MiniGameController.instance;
-		// The game grants tickets only through the ticket store, which stays unpaid here.
-		data.tickets = 2;
-		Console.WriteLine("the demo gives 2 tickets, as a paid ticket pack would");
 		miniGame.display();
 		Host.Step();
 		Console.WriteLine("wheel open: {0}, wheel music {1}, menu music {2}", balance(), MenuSoundController.instance.miniGameMusicSource.isPlaying, MenuSoundController.instance.menuMusicSource.isPlaying);
 
-		// A swipe to the left drags the strip; past 100 units it spins.
+		// A swipe to the left drags the strip; past 100 units it would spin.
 		Host.SetMouse(new Vector3(900f, 360f, 0f), true);
 		Host.Step();
 		for (int x = 880; x >= 500 && !miniGame.isBusy; x -= 20)
@@ -186,18 +174,7 @@ public static class MenuRun
 			Host.Step();
 		}
 		Host.SetMouse(new Vector3(500f, 360f, 0f), false);
-		spin(miniGame, "swipe");
-
-		miniGame.winningPiece.buttonCollectClicked();
-		settle(1.5f);
-		miniGame.buttonSwipeClicked();
-		spin(miniGame, "second spin");
-		miniGame.winningPiece.buttonViewCarClicked();
-		settle(1.5f);
-		Console.WriteLine("view car: wheel open {0}, garage shows {1}", MiniGameController.isOpen, GarageController.instance.shownCarModel);
-
-		miniGame.display();
-		miniGame.buttonSwipeClicked();
+		Host.Step();
 		Console.WriteLine("swipe with no ticket: spinning {0}, strip at {1}", miniGame.isBusy, miniGame.pieces.anchoredPosition.x);
 		printPopup();
 		miniGame.buttonBuyTicketsClicked();
@@ -207,23 +184,6 @@ public static class MenuRun
 		settle(0.5f);
 		Console.WriteLine("  buy tickets_small: the store stand-in leaves it unpaid, {0}", balance());
 		return finish(server);
-	}
-
-	static void spin(MiniGameController miniGame, string how)
-	{
-		Console.WriteLine("{0}: spinning {1}, {2}", how, miniGame.isBusy, balance());
-		for (int second = 0; second < 16 && miniGame.hasStartedSpinning > 0; second++)
-		{
-			settle(1f);
-			Console.WriteLine("  t={0:0}s strip at {1,8:0.0}, speed {2,7:0}", second + 1, miniGame.pieces.anchoredPosition.x, miniGame.currentWheelVelocity);
-		}
-		settle(2f);
-		MiniGamePieceData won = miniGame.winningPiece.data;
-		float fromPin = Mathf.Repeat(miniGame.winningPiece.transform.localPosition.x + miniGame.pieces.anchoredPosition.x + miniGame.totalLength / 2f, miniGame.totalLength) - miniGame.totalLength / 2f;
-		Console.WriteLine("  stopped on {0} {1}, {2:0} from the pin{3}: {4}, coin label {5}", won.type, won.amount, fromPin,
-			won.particleGO != null && won.particleGO.activeSelf ? ", " + won.particleGO.name + " on" : "", balance(), SharedMenusController.instance.coinLabel.text);
-		if (won.type == MiniGamePieceType.CAR || won.type == MiniGamePieceType.TIRE)
-			Console.WriteLine("  unlocked {0}{1}", MiniGameController.unlockedCarModel.model, won.type == MiniGamePieceType.TIRE ? " tires " + MiniGameController.unlockedTireModel.folder : "");
 	}
 
 	public static int invite()

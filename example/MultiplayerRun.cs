@@ -96,6 +96,13 @@ public static class MultiplayerRun
 			roomType.Bet * 2, hud.endingCoinCount.text);
 		Console.WriteLine("coins after: {0}", DataController.instance.coins);
 		Console.WriteLine("run saved to the server: {0}", saved);
+
+		// The ending screen's way back: more coins, in the main menu's store.
+		hud.buttonAddCoinsClicked();
+		for (int i = 0; i < 60 && Application.loadedLevelName != MenuScene.name; i++)
+			Host.Step();
+		Host.Step();
+		Console.WriteLine("add coins: main menu up {0}, store open {1}", Application.loadedLevelName == MenuScene.name, StoreController.instance.container.activeSelf);
 		return BootRun.report();
 	}
 

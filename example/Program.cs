@@ -53,9 +53,10 @@ public static class Program
 			if (i % 60 == 0)
 			{
 				CarController car = GameController.carController;
-				Console.WriteLine("t={0,5:0}s  speed={1,6:0.0}  gear={2}  distance={3,6:0.000} km  score={4,7:0.0}  traffic={5}  near passes={6}  crashes={7}",
+				Console.WriteLine("t={0,5:0}s  speed={1,6:0.0}  gear={2}  distance={3,6:0.000} km  score={4,7:0.0}  traffic={5}  near passes={6}  crashes={7}  exhaust={8}",
 					Time.time, car.currentSpeed, gear.GetValue(car), car.getDistance(), GameController.selfScore,
-					TrafficController.instance.activeAI.Count, GameController.nearPassCount, GameController.crashCount);
+					TrafficController.instance.activeAI.Count, GameController.nearPassCount, GameController.crashCount,
+					Array.Exists(car.exhaustControllers, exhaust => exhaust.flame.isPlaying) ? "burning" : "off");
 			}
 		}
 		Console.WriteLine(GameController.gameStatus == GameStatus.ENDED

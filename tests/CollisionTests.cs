@@ -8,6 +8,7 @@ public class CollisionTests
 	{
 		// A car with an extra life, on a two-way road.
 		CarController car = Race.startEmpty(LaneType.TWOLANES, "muscle");
+		Assert.False(GameController.instance.crashParticle.isPlaying);
 		AIController ai = Race.place(2, 0f, 5.5f, 15f);
 		Assert.True(Race.until(() => ai.isCrashed, 1f));
 		Assert.Equal(CarStatus.SMALL_HIT, car.carStatus);
@@ -20,6 +21,7 @@ public class CollisionTests
 		ai = Race.place(2, 0f, 6f, 30f);
 		Assert.True(Race.until(() => ai.isCrashed, 1f));
 		Assert.Equal(1, GameController.crashCount);
+		Assert.True(GameController.instance.crashParticle.isPlaying);
 		Assert.False(car.hasExtraLife);
 		Assert.Equal(GameStatus.INGAME, GameController.gameStatus);
 		Assert.True(InGameController.instance.brokenGlassLeft.activeSelf || InGameController.instance.brokenGlassRight.activeSelf);
