@@ -41,8 +41,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int length => m_Keys.Length;
-
 		public float Evaluate(float time)
 		{
 			if (m_Keys.Length == 0) return 0f;
@@ -60,12 +58,6 @@ namespace UnityEngine
 					+ (-2f * t3 + 3f * t2) * b.value + (t3 - t2) * span * b.inTangent;
 			}
 			return last.value;
-		}
-
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float slope = (valueEnd - valueStart) / (timeEnd - timeStart);
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
 		}
 
 		/// <summary>Flat tangents at both ends: slow in, slow out.</summary>

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13,
+		Android = 11, LinuxPlayer = 13,
 	}
 
 	public sealed class Application
@@ -15,7 +15,6 @@ namespace UnityEngine
 
 		/// <summary>Always LinuxPlayer: never Android.</summary>
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-		public static bool isEditor => false;
 
 		/// <summary>The environment variable GAME_DATA_PATH, else "game-data" in the system temp folder.</summary>
 		public static string persistentDataPath
@@ -33,9 +32,6 @@ namespace UnityEngine
 		public static void LoadLevel(string name) => Runtime.LoadLevel(name);
 
 		public static bool CanStreamedLevelBeLoaded(string levelName) => Runtime.CanStreamedLevelBeLoaded(levelName);
-
-		public static void OpenURL(string url) { }
-		public static void Quit() { }
 
 		internal static void ResetStatics() => s_LoadedLevelName = "";
 	}

@@ -6,13 +6,5 @@ namespace UnityEngine
 		internal readonly byte[] m_Bytes;
 
 		internal AssetBundle(byte[] bytes) { m_Bytes = bytes; }
-
-		public Object mainAsset => null;
-		public bool Contains(string assetName) => false;
-		public void Unload(bool unloadAllLoadedObjects)
-		{
-			Runtime.streamedReady.Remove(name);
-			m_Destroyed = true;
-		}
 	}
 }

@@ -17,8 +17,5 @@ namespace UnityEngine
 		public int samples { get; private set; }
 		public int channels { get; private set; }
 		public int frequency { get; private set; }
-
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-			new AudioClip(name, frequency > 0 ? lengthSamples / (float)frequency : 0f) { samples = lengthSamples, channels = channels, frequency = frequency };
 	}
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
 		[SerializeField] internal float m_Volume = 1f;
 		[SerializeField] internal float m_Pitch = 1f;
 		[SerializeField] internal bool m_Loop;
-		[SerializeField] internal bool m_Mute;
 		[SerializeField] internal bool m_PlayOnAwake = true;
 		[SerializeField] internal AudioRolloffMode m_RolloffMode;
 		bool m_Playing, m_Paused;
@@ -19,10 +18,6 @@ namespace UnityEngine
 		public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
 		public float pitch { get => m_Pitch; set => m_Pitch = value; }
 		public bool loop { get => m_Loop; set => m_Loop = value; }
-		public bool mute { get => m_Mute; set => m_Mute = value; }
-
-		/// <summary>When set (the default) and a clip is assigned, the source plays whenever it becomes enabled.</summary>
-		public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
 		public AudioRolloffMode rolloffMode { get => m_RolloffMode; set => m_RolloffMode = value; }
 
 		/// <summary>True after Play until Stop or Pause, or until a non-looping clip with a length has run out (unscaled time × pitch); also during a PlayOneShot.</summary>
@@ -47,13 +42,6 @@ namespace UnityEngine
 		{
 			m_Playing = m_Paused = false;
 			m_OneShotUntil = 0;
-		}
-
-		public void Pause() => m_Paused = m_Playing;
-
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-		{
-			if (clip != null && clip.length > 0f) m_OneShotUntil = Math.Max(m_OneShotUntil, Time.s_Unscaled + clip.length / Math.Max(0.01f, Math.Abs(m_Pitch)));
 		}
 
 		internal override void EngineEnable()

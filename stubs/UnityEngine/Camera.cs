@@ -6,16 +6,12 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		[SerializeField] internal float m_FieldOfView = 60f;
-		[SerializeField] internal float m_NearClipPlane = 0.3f;
-		[SerializeField] internal float m_FarClipPlane = 1000f;
 		[SerializeField] internal int m_CullingMask = -1;
 		[SerializeField] internal RenderTexture m_TargetTexture;
 		float m_Aspect = -1f;
 
 		/// <summary>Vertical field of view in degrees.</summary>
 		public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
-		public float nearClipPlane { get => m_NearClipPlane; set => m_NearClipPlane = value; }
-		public float farClipPlane { get => m_FarClipPlane; set => m_FarClipPlane = value; }
 		public int cullingMask { get => m_CullingMask; set => m_CullingMask = value; }
 		public RenderTexture targetTexture { get => m_TargetTexture; set => m_TargetTexture = value; }
 
@@ -69,9 +65,7 @@ namespace UnityEngine
 			return t.position + t.rotation * local;
 		}
 
-		public Vector3 WorldToScreenPoint(Vector3 position) => ViewportToScreenPoint(WorldToViewportPoint(position));
 		public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(ScreenToViewportPoint(position));
-		public Vector3 ViewportToScreenPoint(Vector3 p) => new Vector3(p.x * pixelWidth, p.y * pixelHeight, p.z);
 		public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z);
 	}
 }

@@ -1,6 +1,4 @@
 // Stand-in for the game engine's scripting API (UnityEngine): Component, anything attached to a GameObject, with the old shortcut properties.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -12,15 +10,11 @@ namespace UnityEngine
 
 		public GameObject gameObject => m_GameObject;
 		public Transform transform => ReferenceEquals(m_GameObject, null) ? null : m_GameObject.m_Transform;
-		public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
-		public bool CompareTag(string t) => m_GameObject.tag == t;
 
 		internal override string GetName() => ReferenceEquals(m_GameObject, null) ? base.GetName() : m_GameObject.name;
 		internal override void SetName(string value) { if (ReferenceEquals(m_GameObject, null)) base.SetName(value); else m_GameObject.name = value; }
 
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-		public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
 

@@ -28,15 +28,9 @@ namespace UnityEngine
 			m_Transform = t;
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
-
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 		public Transform transform => m_Transform;
-		public GameObject gameObject => this;
 		public bool activeSelf => m_ActiveSelf;
 		public bool activeInHierarchy => m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.m_GameObject.activeInHierarchy);
 
@@ -49,8 +43,6 @@ namespace UnityEngine
 			m_ActiveSelf = value;
 			Runtime.RefreshTree(this);
 		}
-
-		public bool CompareTag(string t) => tag == t;
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type componentType) => Runtime.AddComponent(this, componentType, false);

@@ -38,9 +38,6 @@ namespace UnityEngine
 		/// <summary>Moves the mouse (screen pixels) and sets the left button.</summary>
 		public static void SetMouse(Vector3 position, bool left) => Input.SetMouse(position, 0, left);
 
-		/// <summary>Moves the mouse (screen pixels) and sets button 0 (left), 1 (right) or 2 (middle).</summary>
-		public static void SetMouse(Vector3 position, int button, bool down) => Input.SetMouse(position, button, down);
-
 		/// <summary>The touches Input reports from the next frame on, exactly as given, until changed.</summary>
 		public static void SetTouches(params Touch[] touches) => Input.SetTouches(touches);
 

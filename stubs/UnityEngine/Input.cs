@@ -3,27 +3,20 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
 	public sealed class Input
 	{
-		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_Prev = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_Prev = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
 		static readonly bool[] s_Mouse = new bool[3], s_PrevMouse = new bool[3], s_MouseDown = new bool[3], s_MouseUp = new bool[3];
 		static Vector3 s_MousePosition;
 		static Touch[] s_Touches = new Touch[0];
 
 		public static bool GetKey(KeyCode key) => s_Keys.Contains(key);
-		public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
 
 		public static bool GetMouseButton(int button) => button >= 0 && button < 3 && s_Mouse[button];
@@ -33,7 +26,6 @@ namespace UnityEngine
 
 		public static int touchCount => s_Touches.Length;
 		public static Touch GetTouch(int index) => s_Touches[index];
-		public static Touch[] touches => (Touch[])s_Touches.Clone();
 
 		internal static void SetKey(KeyCode key, bool down)
 		{
@@ -52,9 +44,7 @@ namespace UnityEngine
 		/// <summary>Computes the down/up edges against the previous frame.</summary>
 		internal static void BeginFrame()
 		{
-			s_Down.Clear();
 			s_Up.Clear();
-			foreach (KeyCode k in s_Keys) if (!s_Prev.Contains(k)) s_Down.Add(k);
 			foreach (KeyCode k in s_Prev) if (!s_Keys.Contains(k)) s_Up.Add(k);
 			s_Prev.Clear();
 			s_Prev.UnionWith(s_Keys);
@@ -68,7 +58,7 @@ namespace UnityEngine
 
 		internal static void ResetStatics()
 		{
-			s_Keys.Clear(); s_Prev.Clear(); s_Down.Clear(); s_Up.Clear();
+			s_Keys.Clear(); s_Prev.Clear(); s_Up.Clear();
 			for (int i = 0; i < 3; i++) s_Mouse[i] = s_PrevMouse[i] = s_MouseDown[i] = s_MouseUp[i] = false;
 			s_MousePosition = Vector3.zero;
 			s_Touches = new Touch[0];

@@ -13,27 +13,7 @@ namespace UnityEngine
 			null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null,
 		};
 
-		int m_Mask;
-
-		public int value { get => m_Mask; set => m_Mask = value; }
-
-		public static implicit operator int(LayerMask mask) => mask.m_Mask;
-		public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
-
 		/// <summary>The layer number for a name, or -1 when there is no such layer.</summary>
 		public static int NameToLayer(string layerName) => Array.IndexOf(s_Names, layerName);
-
-		public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? s_Names[layer] ?? "" : "";
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames)
-			{
-				int layer = NameToLayer(n);
-				if (layer >= 0) mask |= 1 << layer;
-			}
-			return mask;
-		}
 	}
 }

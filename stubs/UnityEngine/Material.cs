@@ -30,23 +30,12 @@ namespace UnityEngine
 
 		/// <summary>The "_Color" property (white until set).</summary>
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 
 		T Get<T>(int id, T fallback) => m_Values.TryGetValue(id, out object v) && v is T t ? t : fallback;
 
-		public bool HasProperty(string propertyName) => m_Values.ContainsKey(Shader.PropertyToID(propertyName));
-		public void SetFloat(string propertyName, float value) => m_Values[Shader.PropertyToID(propertyName)] = value;
 		public void SetFloat(int nameID, float value) => m_Values[nameID] = value;
-		public float GetFloat(string propertyName) => Get(Shader.PropertyToID(propertyName), 0f);
-		public float GetFloat(int nameID) => Get(nameID, 0f);
 		public void SetColor(string propertyName, Color value) => m_Values[Shader.PropertyToID(propertyName)] = value;
-		public void SetColor(int nameID, Color value) => m_Values[nameID] = value;
 		public Color GetColor(string propertyName) => Get(Shader.PropertyToID(propertyName), Color.white);
-		public Color GetColor(int nameID) => Get(nameID, Color.white);
-		public void SetTexture(string propertyName, Texture value) => m_Values[Shader.PropertyToID(propertyName)] = value;
-		public void SetTexture(int nameID, Texture value) => m_Values[nameID] = value;
-		public Texture GetTexture(string propertyName) => Get<Texture>(Shader.PropertyToID(propertyName), null);
-		public Texture GetTexture(int nameID) => Get<Texture>(nameID, null);
 
 		internal override Object CloneAsset() => new Material(this);
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the game engine's scripting API (UnityEngine): Matrix4x4, the minimal 4x4 transform matrix (TRS, product, point and vector transforms).
+// Stand-in for the game engine's scripting API (UnityEngine): Matrix4x4, the minimal 4x4 transform matrix (TRS, product).
 using System;
 
 namespace UnityEngine
@@ -34,13 +34,6 @@ namespace UnityEngine
 				for (int j = 0; j < 4; j++)
 					r[i * 4 + j] = a[i * 4] * b[j] + a[i * 4 + 1] * b[4 + j] + a[i * 4 + 2] * b[8 + j] + a[i * 4 + 3] * b[12 + j];
 			return FromRows(r);
-		}
-
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			var r = new Vector3(m00 * p.x + m01 * p.y + m02 * p.z + m03, m10 * p.x + m11 * p.y + m12 * p.z + m13, m20 * p.x + m21 * p.y + m22 * p.z + m23);
-			float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-			return w != 0f && w != 1f ? r / w : r;
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the game engine's scripting API (UnityEngine): MonoBehaviour, the base of game scripts — messages found by name, coroutines, Invoke.
+// Stand-in for the game engine's scripting API (UnityEngine): MonoBehaviour, the base of game scripts — messages found by name, coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,23 +28,7 @@ namespace UnityEngine
 		/// <summary>Runs the first step now; logs an error and does nothing on an inactive object.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine);
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null) routine.m_Done = true;
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine co in Runtime.coroutines)
-				if (co.m_Owner == this && co.m_Routine == routine) co.m_Done = true;
-		}
-
 		public void StopAllCoroutines() => Runtime.StopCoroutines(this);
-
-		public void Invoke(string methodName, float time) => Runtime.AddInvoke(this, methodName, time, 0f);
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => Runtime.AddInvoke(this, methodName, time, repeatRate);
-		public void CancelInvoke() => Runtime.CancelInvokes(this, null);
-		public void CancelInvoke(string methodName) => Runtime.CancelInvokes(this, methodName);
 	}
 
 	/// <summary>The script messages a MonoBehaviour type declares (public or private, in the class or its bases).</summary>

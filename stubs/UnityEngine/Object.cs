@@ -20,8 +20,6 @@ namespace UnityEngine
 		internal virtual string GetName() => m_Name;
 		internal virtual void SetName(string value) => m_Name = value ?? "";
 
-		public int GetInstanceID() => m_InstanceID;
-
 		/// <summary>A shallow copy for plain assets (materials and the like override this).</summary>
 		internal virtual Object CloneAsset()
 		{
@@ -48,14 +46,11 @@ namespace UnityEngine
 		public override int GetHashCode() => m_InstanceID;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
-		public static Object Instantiate(Object original) => Serializer.Instantiate(original, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Serializer.Instantiate(original, position, rotation);
 		public static T Instantiate<T>(T original) where T : Object => (T)Serializer.Instantiate(original, null, null);
 
 		/// <summary>Destroys at the end of the current frame, or t seconds of game time later.</summary>
 		public static void Destroy(Object obj, float t = 0f) => Runtime.Destroy(obj, t);
 		public static void DestroyObject(Object obj, float t = 0f) => Runtime.Destroy(obj, t);
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) => Runtime.DestroyNow(obj);
 
 		/// <summary>Keeps the root of the target's hierarchy (and so all its children) across LoadLevel.</summary>
 		public static void DontDestroyOnLoad(Object target)
@@ -71,14 +66,6 @@ namespace UnityEngine
 		{
 			var found = Runtime.FindObjects(type, true);
 			return found.Count > 0 ? found[0] : null;
-		}
-
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			var found = Runtime.FindObjects(typeof(T), false);
-			var result = new T[found.Count];
-			for (int i = 0; i < result.Length; i++) result[i] = (T)found[i];
-			return result;
 		}
 	}
 }

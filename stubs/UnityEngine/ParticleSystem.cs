@@ -1,4 +1,4 @@
-// Stand-in for the game engine's scripting API (UnityEngine): ParticleSystem, which tracks whether it plays and how many particles were emitted, drawing nothing.
+// Stand-in for the game engine's scripting API (UnityEngine): ParticleSystem, which tracks whether it plays, drawing nothing.
 namespace UnityEngine
 {
 	public sealed class ParticleSystem : Component
@@ -8,13 +8,9 @@ namespace UnityEngine
 		[SerializeField] internal float m_Duration = 5f;
 		bool m_Playing;
 		double m_StartedAt;
-		int m_Count;
 
 		/// <summary>When set (the default), the system plays whenever its object becomes active.</summary>
 		public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
-		public bool loop { get => m_Loop; set => m_Loop = value; }
-		public float duration { get => m_Duration; set => m_Duration = value; }
-		public int particleCount => m_Count;
 
 		/// <summary>True after Play until Stop; a non-looping system stops by itself after its duration of game time.</summary>
 		public bool isPlaying
@@ -39,13 +35,6 @@ namespace UnityEngine
 		{
 			foreach (ParticleSystem ps in Family(withChildren)) ps.m_Playing = false;
 		}
-
-		public void Clear(bool withChildren = true)
-		{
-			foreach (ParticleSystem ps in Family(withChildren)) ps.m_Count = 0;
-		}
-
-		public void Emit(int count) => m_Count += count;
 
 		ParticleSystem[] Family(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
 

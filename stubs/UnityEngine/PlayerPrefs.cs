@@ -78,13 +78,5 @@ namespace UnityEngine
 		{
 			if (Values.Remove(key)) Write();
 		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Write();
-		}
-
-		public static void Save() => Write();
 	}
 }

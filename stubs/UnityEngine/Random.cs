@@ -49,14 +49,5 @@ namespace UnityEngine
 			if (max < min) return min - (int)(Next() % (uint)((long)min - max));
 			return min;
 		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				double a = value * Math.PI * 2, r = Math.Sqrt(value);
-				return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r));
-			}
-		}
 	}
 }

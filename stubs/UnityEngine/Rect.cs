@@ -9,14 +9,7 @@ namespace UnityEngine
 		float m_X, m_Y, m_Width, m_Height;
 
 		public Rect(float x, float y, float width, float height) { m_X = x; m_Y = y; m_Width = width; m_Height = height; }
-		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
 
-		public float x { get => m_X; set => m_X = value; }
-		public float y { get => m_Y; set => m_Y = value; }
-		public float width { get => m_Width; set => m_Width = value; }
-		public float height { get => m_Height; set => m_Height = value; }
-		public Vector2 position { get => new Vector2(m_X, m_Y); set { m_X = value.x; m_Y = value.y; } }
-		public Vector2 size { get => new Vector2(m_Width, m_Height); set { m_Width = value.x; m_Height = value.y; } }
 		public Vector2 center
 		{
 			get => new Vector2(m_X + m_Width / 2f, m_Y + m_Height / 2f);
@@ -29,9 +22,6 @@ namespace UnityEngine
 		public float yMin { get => m_Y; set { float old = yMax; m_Y = value; m_Height = old - m_Y; } }
 		public float xMax { get => m_X + m_Width; set => m_Width = value - m_X; }
 		public float yMax { get => m_Y + m_Height; set => m_Height = value - m_Y; }
-
-		public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		public bool Contains(Vector3 point) => Contains(new Vector2(point.x, point.y));
 
 		/// <summary>True when the rectangles share some area; touching edges do not count.</summary>
 		public bool Overlaps(Rect other) => other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;

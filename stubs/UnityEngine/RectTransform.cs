@@ -5,8 +5,6 @@ namespace UnityEngine
 	{
 		[SerializeField] internal Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
 		[SerializeField] internal Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
-		[SerializeField] internal Vector2 m_SizeDelta = new Vector2(100f, 100f);
-		[SerializeField] internal Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 
 		/// <summary>The local x, y (as with centred anchors and pivot), so it stays in step with position.</summary>
 		public Vector2 anchoredPosition
@@ -17,8 +15,5 @@ namespace UnityEngine
 
 		public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
 		public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
-		public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
-		public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
-		public Rect rect => new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y);
 	}
 }

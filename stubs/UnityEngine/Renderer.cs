@@ -10,7 +10,6 @@ namespace UnityEngine
 		bool m_Instanced;
 
 		public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-		public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
 		public bool useLightProbes { get => m_UseLightProbes; set => m_UseLightProbes = value; }
 		public Transform lightProbeAnchor { get => m_LightProbeAnchor; set => m_LightProbeAnchor = value; }
 
@@ -53,28 +52,6 @@ namespace UnityEngine
 				m_Materials[0] = value;
 				m_Instanced = true;
 			}
-		}
-
-		public Material[] sharedMaterials
-		{
-			get => (Material[])m_Materials.Clone();
-			set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); m_Instanced = false; }
-		}
-
-		/// <summary>Like material, for every slot.</summary>
-		public Material[] materials
-		{
-			get
-			{
-				if (!m_Instanced)
-				{
-					for (int i = 0; i < m_Materials.Length; i++)
-						if (m_Materials[i] != null) m_Materials[i] = Instance(m_Materials[i]);
-					m_Instanced = true;
-				}
-				return (Material[])m_Materials.Clone();
-			}
-			set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); m_Instanced = true; }
 		}
 
 		static Material Instance(Material m) => new Material(m) { name = m.name + " (Instance)" };

@@ -13,13 +13,6 @@ namespace UnityEngine
 
 		/// <summary>The registered asset, or null when nothing is registered under that path.</summary>
 		public static Object Load(string path) => path != null && s_Assets.TryGetValue(Normalize(path), out Object o) && o ? o : null;
-		public static T Load<T>(string path) where T : Object => Load(path) as T;
-
-		public static Object Load(string path, Type systemTypeInstance)
-		{
-			Object o = Load(path);
-			return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
-		}
 
 		static string Normalize(string path) => path.Replace('\\', '/').Trim('/');
 

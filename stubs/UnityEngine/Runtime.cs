@@ -374,9 +374,6 @@ namespace UnityEngine
 
 		// ---- Invoke ----
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
-			invokes.Add(new Invocation { Owner = owner, Method = method, Due = Time.s_Time + time, Repeat = repeat });
-
 		internal static void CancelInvokes(MonoBehaviour owner, string method)
 		{
 			foreach (Invocation i in invokes)

@@ -27,16 +27,8 @@ namespace UnityEngine
 			return id;
 		}
 
-		static T Get<T>(int id, T fallback) => s_Globals.TryGetValue(id, out object v) && v is T t ? t : fallback;
-
-		public static void SetGlobalFloat(string propertyName, float value) => s_Globals[PropertyToID(propertyName)] = value;
 		public static void SetGlobalFloat(int nameID, float value) => s_Globals[nameID] = value;
-		public static float GetGlobalFloat(string propertyName) => Get(PropertyToID(propertyName), 0f);
-		public static float GetGlobalFloat(int nameID) => Get(nameID, 0f);
 		public static void SetGlobalTexture(string propertyName, Texture value) => s_Globals[PropertyToID(propertyName)] = value;
-		public static void SetGlobalTexture(int nameID, Texture value) => s_Globals[nameID] = value;
-		public static Texture GetGlobalTexture(string propertyName) => Get<Texture>(PropertyToID(propertyName), null);
-		public static Texture GetGlobalTexture(int nameID) => Get<Texture>(nameID, null);
 
 		internal static void ResetStatics() => s_Globals.Clear();
 	}

@@ -1,13 +1,5 @@
 // Stand-in for the game engine's scripting API (UnityEngine): UIVertex, one vertex of a UI mesh.
 namespace UnityEngine
 {
-	public struct UIVertex
-	{
-		public Vector3 position;
-		public Vector3 normal;
-		public Color32 color;
-		public Vector2 uv0;
-		public Vector2 uv1;
-		public Vector4 tangent;
-	}
+	public struct UIVertex { }
 }

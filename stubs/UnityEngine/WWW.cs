@@ -21,11 +21,7 @@ namespace UnityEngine
 		float m_Progress;
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
-		Texture2D m_Texture;
 		AssetBundle m_Bundle;
-
-		/// <summary>GET request.</summary>
-		public WWW(string url) : this(url, null, -1) { }
 
 		/// <summary>POST of the form (application/x-www-form-urlencoded, or multipart with binary data).</summary>
 		public WWW(string url, WWWForm form) : this(url, form.CreateContent(), -1) { }
@@ -88,17 +84,12 @@ namespace UnityEngine
 			}
 		}
 
-		public string url => m_Url;
 		public bool isDone => m_Done;
 		public float progress => m_Done ? 1f : Volatile.Read(ref m_Progress);
 
 		/// <summary>Null on success; the status ("404 Not Found") or the exception message on failure.</summary>
 		public string error => m_Done ? m_Error : null;
-		public byte[] bytes => m_Done ? m_Bytes : new byte[0];
 		public string text => m_Done ? Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF') : "";
-
-		/// <summary>A blank texture.</summary>
-		public Texture2D texture => m_Texture ?? (m_Texture = new Texture2D(8, 8));
 
 		/// <summary>The downloaded bundle, named after the URL's file name; reading it makes the streamed scene of that name loadable.</summary>
 		public AssetBundle assetBundle

@@ -14,9 +14,6 @@ namespace UnityEngine
 		public void AddField(string fieldName, string value) => m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
 		public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString(CultureInfo.InvariantCulture));
 
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null) =>
-			m_Files.Add((fieldName, contents ?? new byte[0], fileName ?? "file.dat", mimeType ?? "application/octet-stream"));
-
 		internal HttpContent CreateContent()
 		{
 			if (m_Files.Count == 0) return new FormUrlEncodedContent(m_Fields);

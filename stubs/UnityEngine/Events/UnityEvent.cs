@@ -12,8 +12,6 @@ namespace UnityEngine.Events
 	{
 		internal List<Delegate> m_Calls = new List<Delegate>();
 
-		public void RemoveAllListeners() => m_Calls.Clear();
-
 		/// <summary>A new event of the same type with the same listeners (what Instantiate gives the copy).</summary>
 		internal UnityEventBase CloneWithListeners()
 		{
@@ -27,7 +25,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) => m_Calls.Add(call);
-		public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
 
 		public void Invoke()
 		{
@@ -39,7 +36,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
-		public void RemoveListener(UnityAction<T0> call) => m_Calls.Remove(call);
 
 		public void Invoke(T0 arg0)
 		{

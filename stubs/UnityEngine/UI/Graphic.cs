@@ -11,7 +11,6 @@ namespace UnityEngine.UI
 
 		[SerializeField] internal Material m_Material;
 		[SerializeField] internal Color m_Color = Color.white;
-		[SerializeField] internal bool m_RaycastTarget = true;
 
 		public static Material defaultGraphicMaterial => s_DefaultMaterial ?? (s_DefaultMaterial = new Material(Shader.Find("UI/Default")) { name = "Default UI Material" });
 
@@ -20,19 +19,11 @@ namespace UnityEngine.UI
 		/// <summary>The assigned material, or the default UI material when none is.</summary>
 		public virtual Material material { get => m_Material ?? defaultMaterial; set => m_Material = value; }
 		public virtual Material defaultMaterial => defaultGraphicMaterial;
-		public virtual Texture mainTexture => null;
-		public bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
 		public RectTransform rectTransform => transform as RectTransform;
-
-		public virtual void SetAllDirty() { }
-		public virtual void SetVerticesDirty() { }
 
 		/// <summary>Fills the vertex list of the element (nothing is drawn in the stand-in, so nothing calls it).</summary>
 		protected virtual void OnFillVBO(List<UIVertex> vbo) { }
 	}
 
-	public abstract class MaskableGraphic : Graphic
-	{
-		public bool maskable { get; set; } = true;
-	}
+	public abstract class MaskableGraphic : Graphic { }
 }

@@ -3,12 +3,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public abstract class HorizontalOrVerticalLayoutGroup : UIBehaviour
-	{
-		[SerializeField] internal float m_Spacing;
-
-		public float spacing { get => m_Spacing; set => m_Spacing = value; }
-	}
+	public abstract class HorizontalOrVerticalLayoutGroup : UIBehaviour { }
 
 	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 }

@@ -6,10 +6,8 @@ namespace UnityEngine.UI
 	public class Selectable : UIBehaviour
 	{
 		[SerializeField] internal bool m_Interactable = true;
-		[SerializeField] internal Graphic m_TargetGraphic;
 
 		public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-		public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
 
 		public virtual bool IsInteractable() => m_Interactable;
 	}
