@@ -11,8 +11,8 @@ namespace UnityEngine
 		[SerializeField] internal bool m_Loop;
 		[SerializeField] internal bool m_PlayOnAwake = true;
 		[SerializeField] internal AudioRolloffMode m_RolloffMode;
-		bool m_Playing, m_Paused;
-		double m_StartedAt, m_OneShotUntil;
+		bool m_Playing;
+		double m_StartedAt;
 
 		public AudioClip clip { get => m_Clip; set => m_Clip = value; }
 		public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
@@ -20,28 +20,26 @@ namespace UnityEngine
 		public bool loop { get => m_Loop; set => m_Loop = value; }
 		public AudioRolloffMode rolloffMode { get => m_RolloffMode; set => m_RolloffMode = value; }
 
-		/// <summary>True after Play until Stop or Pause, or until a non-looping clip with a length has run out (unscaled time × pitch); also during a PlayOneShot.</summary>
+		/// <summary>True after Play until Stop, or until a non-looping clip with a length has run out (unscaled time × pitch).</summary>
 		public bool isPlaying
 		{
 			get
 			{
 				if (m_Playing && !m_Loop && m_Clip != null && m_Clip.length > 0f && (Time.s_Unscaled - m_StartedAt) * Math.Abs(m_Pitch) >= m_Clip.length)
 					m_Playing = false;
-				return (m_Playing && !m_Paused) || Time.s_Unscaled < m_OneShotUntil;
+				return m_Playing;
 			}
 		}
 
 		public void Play()
 		{
 			m_Playing = true;
-			m_Paused = false;
 			m_StartedAt = Time.s_Unscaled;
 		}
 
 		public void Stop()
 		{
-			m_Playing = m_Paused = false;
-			m_OneShotUntil = 0;
+			m_Playing = false;
 		}
 
 		internal override void EngineEnable()

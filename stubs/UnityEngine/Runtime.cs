@@ -10,8 +10,6 @@ namespace UnityEngine
 	{
 		internal sealed class Scene { public Action Build; public bool Streamed; }
 
-		sealed class Invocation { public MonoBehaviour Owner; public string Method; public double Due; public float Repeat; public bool Cancelled; }
-
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -21,7 +19,6 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
 		static readonly List<Object> pendingDestroy = new List<Object>();
 		static readonly List<KeyValuePair<Object, double>> timedDestroy = new List<KeyValuePair<Object, double>>();
-		static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<GameObject> deferred = new List<GameObject>();
 		static int deferDepth, assetDepth;
 		static bool inFrame, endOfFramePhase, loadingLevel;
@@ -55,8 +52,7 @@ namespace UnityEngine
 			}
 			if (!cloning)
 				foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-					foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-						if (req != null && go.GetComponent(req) == null) AddComponent(go, req, false);
+					if (rc.m_Type0 != null && go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0, false);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = go;
 			c.m_Serial = NextSerial();
@@ -212,7 +208,7 @@ namespace UnityEngine
 			{
 				foreach (Component c in go.m_Components)
 				{
-					if (c is MonoBehaviour mb) { StopCoroutines(mb); CancelInvokes(mb, null); }
+					if (c is MonoBehaviour mb) StopCoroutines(mb);
 					c.m_Destroyed = true;
 				}
 				go.m_Destroyed = true;
@@ -233,7 +229,7 @@ namespace UnityEngine
 		{
 			Disable(c);
 			if (c.m_Awoken && !c.m_Destroyed) c.EngineDestroy();
-			if (c is MonoBehaviour mb) { StopCoroutines(mb); CancelInvokes(mb, null); }
+			if (c is MonoBehaviour mb) StopCoroutines(mb);
 			c.m_Destroyed = true;
 			c.m_GameObject.m_Components.Remove(c);
 		}
@@ -372,29 +368,6 @@ namespace UnityEngine
 			}
 		}
 
-		// ---- Invoke ----
-
-		internal static void CancelInvokes(MonoBehaviour owner, string method)
-		{
-			foreach (Invocation i in invokes)
-				if (i.Owner == (object)owner && (method == null || i.Method == method)) i.Cancelled = true;
-		}
-
-		static void RunInvokes()
-		{
-			foreach (Invocation i in invokes.ToArray())
-			{
-				if (i.Cancelled || Time.s_Time < i.Due) continue;
-				if (i.Owner.m_Destroyed) { i.Cancelled = true; continue; }
-				if (i.Repeat > 0f) i.Due += i.Repeat;
-				else i.Cancelled = true;
-				MethodInfo m = Messages.Find(i.Owner.GetType(), i.Method, 0);
-				if (m == null) Debug.LogError("Trying to Invoke method: " + i.Owner.GetType().Name + "." + i.Method + " couldn't be called.");
-				else Call(i.Owner, m);
-			}
-			invokes.RemoveAll(i => i.Cancelled);
-		}
-
 		// ---- the frame ----
 
 		internal static void Step(float dt)
@@ -407,7 +380,6 @@ namespace UnityEngine
 				Input.BeginFrame();
 				RunStarts();
 				CallAll(false);
-				RunInvokes();
 				RunCoroutines(false);
 				CallAll(true);
 				endOfFramePhase = true;
@@ -488,7 +460,7 @@ namespace UnityEngine
 			}
 			foreach (Coroutine co in coroutines) co.m_Done = true;
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); scenes.Clear(); streamedReady.Clear(); exceptions.Clear();
-			startQueue.Clear(); pendingDestroy.Clear(); timedDestroy.Clear(); invokes.Clear(); deferred.Clear();
+			startQueue.Clear(); pendingDestroy.Clear(); timedDestroy.Clear(); deferred.Clear();
 			deferDepth = assetDepth = 0;
 			inFrame = endOfFramePhase = loadingLevel = false;
 			pendingScene = null;

@@ -23,7 +23,7 @@ namespace UnityEngine
 		string m_Error;
 		AssetBundle m_Bundle;
 
-		/// <summary>POST of the form (application/x-www-form-urlencoded, or multipart with binary data).</summary>
+		/// <summary>POST of the form (application/x-www-form-urlencoded).</summary>
 		public WWW(string url, WWWForm form) : this(url, form.CreateContent(), -1) { }
 
 		WWW(string url, HttpContent content, int cacheVersion)
