@@ -176,6 +176,11 @@ public class AIController : MonoBehaviour
                 }
                 aiTransform.position = p;
             }
+            positionZ = aiTransform.position.z;
+            playerPositionZ = playerTransform.position.z;
+            // Front bumper's z relative to the player. Below -0.5, the front bumper is at least
+            // 0.5 behind the player's position.
+            distanceToPlayer = (positionZ - playerPositionZ) + halfLength;
             if (ApplicationController.gameType != GameType.MULTIPLAYER)
             {
                 checkFrontCar();
@@ -251,11 +256,6 @@ public class AIController : MonoBehaviour
                 }
 
             }
-            positionZ = aiTransform.position.z;
-            playerPositionZ = playerTransform.position.z;
-            // Front bumper's z relative to the player. Below -0.5, the front bumper is at least
-            // 0.5 behind the player's position.
-            distanceToPlayer = (positionZ - playerPositionZ) + halfLength;
             if (carController.currentSpeed > 100 && ApplicationController.gameType != GameType.FREE_RIDE && carController.carStatus == CarStatus.NORMAL && canGiveScore && positionZ > 0 && distanceToPlayer < -0.5f)
             {
                 distanceX = Mathf.Abs((aiTransform.position.x - playerTransform.position.x));
@@ -427,8 +427,6 @@ public class AIController : MonoBehaviour
     {
         // Tried at most once per car, since didSwitchLane is set even when the target lane is
         // occupied.
-        positionZ = aiTransform.position.z;
-        distanceToPlayer = (positionZ - playerTransform.position.z) + halfLength;
         if (willSwitchLane && !didSwitchLane && distanceToPlayer < 77)
         {
             int newLaneIndex = findLaneToSwitch();

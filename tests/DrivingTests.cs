@@ -29,13 +29,13 @@ public class DrivingTests
 		Assert.InRange(GameController.selfScore - score, 10.3f, 10.7f);
 
 		// The exhaust flames burn only while nitro does.
-		System.Func<bool> flames = () => System.Array.TrueForAll(car.exhaustControllers, exhaust => exhaust.flame.isPlaying);
-		Assert.DoesNotContain(car.exhaustControllers, exhaust => exhaust.flame.isPlaying);
+		System.Func<bool, bool> flames = burning => System.Array.TrueForAll(car.exhaustControllers, exhaust => exhaust.flame.isPlaying == burning);
+		Assert.True(flames(false));
 		Host.SetKey(KeyCode.Space, true);
 		Assert.True(Race.until(() => GameController.isNitroActive, 0.1f));
-		Assert.True(Race.until(flames, 0.1f));
+		Assert.True(Race.until(() => flames(true), 0.1f));
 		Assert.True(Race.until(() => !GameController.isNitroActive, 6f));
-		Assert.True(Race.until(() => !flames(), 0.1f));
+		Assert.True(Race.until(() => flames(false), 0.1f));
 		Assert.InRange(car.currentSpeed, 269.5f, 270f);
 		Host.SetKey(KeyCode.Space, false);
 

@@ -5,6 +5,6 @@ namespace UnityEngine
 	{
 		[SerializeField] internal Mesh m_Mesh;
 
-		public Mesh sharedMesh { get => m_Mesh; set { m_Mesh = value; } }
+		public Mesh sharedMesh { get => m_Mesh; set => m_Mesh = value; }
 	}
 }
