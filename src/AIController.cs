@@ -230,6 +230,7 @@ public class AIController : MonoBehaviour
                             trafficController.makeReusable(this);
                         if (lastCollision != CollisionType.NONE)
                         {
+                            lastCollision = CollisionType.NONE;
                             carController.AIColliderExit();
                         }
                     }

@@ -132,7 +132,9 @@ public class LevelMenuController : MonoBehaviour
             else
             {
                 // A non-null downloader means a download is already running, which blocks a second
-                // one from a repeated click.
+                // one from a repeated click; the running one selects the level once it is loadable.
+                if (level.streamed && level.downloader != null && !Application.CanStreamedLevelBeLoaded(level.id))
+                    yield break;
                 if (level.streamed && level.downloader == null && !Application.CanStreamedLevelBeLoaded(level.id))
                 {
                     //download
@@ -153,6 +155,7 @@ public class LevelMenuController : MonoBehaviour
                         PopupController.addButton(ScriptLocalization.ok, null, PopupButtonColor.GRAY);
                         
                         // Clearing the downloader allows a retry on the next click.
+                        level.downloader.Dispose();
                         level.downloader = null;
                         updateLevelPreviews();
                         
@@ -211,7 +214,7 @@ public class LevelMenuController : MonoBehaviour
 
     public string levelDownloadUrl(string levelID)
     {
-        return "http://cdn.example/bundle/scene/{file}.unity3D".Replace("{file}", levelID);
+        return "https://cdn.example/bundle/scene/{file}.unity3D".Replace("{file}", levelID);
     }
 
     public LevelData levelFromID(string levelID)

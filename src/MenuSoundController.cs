@@ -122,8 +122,9 @@ public class MenuSoundController : MonoBehaviour {
 
 	public static void startMiniGameMusic()
 	{
-		// The fade coroutine leaves the volume near zero, so the saved volume is restored before
-		// each play.
+		// The fade coroutine leaves the volume near zero, so a running fade is stopped and the saved
+		// volume is restored before each play.
+		instance.StopAllCoroutines();
 		instance.miniGameMusicSource.volume = DataController.instance.musicVolume;
 		instance.miniGameMusicSource.Play();
 	}

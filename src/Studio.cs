@@ -83,6 +83,7 @@ public class Studio : MonoBehaviour {
 		Destroy(mrt);
 
 		byte[] bytes = image.EncodeToPNG();
+		Destroy(image);
 		// Saved in the working directory under the car name, overwriting any earlier shot of the
 		// same car.
 		File.WriteAllBytes(cars[current] + ".png", bytes);

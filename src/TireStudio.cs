@@ -57,8 +57,10 @@ public class TireStudio : MonoBehaviour
 		// The camera and active target are cleared so later frames draw to the screen again.
 		RenderTexture.active = null;
 		Camera.main.targetTexture = null;
+		Destroy(rt);
 
 		byte[] bytes = screenImage.EncodeToPNG();
+		Destroy(screenImage);
 		// Writes beside the model under Assets, overwriting any existing icon.png.
 		System.IO.File.WriteAllBytes("Assets/Resources/Tires/" + cars[current] + "/icon.png", bytes);
 	}

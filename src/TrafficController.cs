@@ -33,7 +33,7 @@ public class TrafficController : MonoBehaviour
 			biggestZ = firstPosition + begin;
 		float minZ = firstPosition + end;
 		int raceCarIndex = 0;
-		float smallestZ = -1;
+		float smallestZ = float.MaxValue;
 		float aiZ = 0;
 		float aiZ2 = 0;
 		float aiZ3 = 0;
@@ -47,9 +47,9 @@ public class TrafficController : MonoBehaviour
 
 				if (biggestZ <= aiZ2 && minZ >= aiZ3)
 				{
-					// -1 marks "nothing found yet"; a match whose rear edge is below zero is
-					// treated as no match by the final check.
-					if (smallestZ == -1 || aiZ3 < smallestZ)
+					// float.MaxValue marks "nothing found yet", so a rear edge below zero still
+					// counts as a match.
+					if (aiZ3 < smallestZ)
 					{
 						smallestZ = aiZ3;
 						raceCarIndex = i;
@@ -57,7 +57,7 @@ public class TrafficController : MonoBehaviour
 				}
 			}
 		}
-		if (smallestZ >= 0)
+		if (smallestZ < float.MaxValue)
 			return activeAI[raceCarIndex];
 		else
 			return null;

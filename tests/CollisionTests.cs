@@ -16,9 +16,19 @@ public class CollisionTests
 		Assert.Equal(0, GameController.crashCount);
 		Assert.True(car.hasExtraLife);
 
+		// Pushed into the wreck, then braking behind it: the wreck blinks out still in contact.
 		Host.SetKey(KeyCode.UpArrow, true);
-		Assert.True(Race.until(() => car.currentSpeed > 80f && TrafficController.instance.activeAI.Count == 0, 15f));
-		ai = Race.place(2, 0f, 6f, 30f);
+		Assert.True(Race.until(() => car.carStatus == CarStatus.BLINKING, 1f));
+		Host.SetKey(KeyCode.UpArrow, false);
+		Host.SetKey(KeyCode.DownArrow, true);
+		Assert.True(Race.until(() => TrafficController.instance.activeAI.Count == 0, 2f));
+		Host.SetKey(KeyCode.DownArrow, false);
+		Host.SetKey(KeyCode.UpArrow, true);
+		Assert.True(Race.until(() => car.currentSpeed > 80f, 15f));
+		// Handed back, it is the next car placed, already touching: its hit is new.
+		TrafficController.instance.usableAI.Remove(ai);
+		TrafficController.instance.usableAI.Insert(0, ai);
+		ai = Race.place(2, 0f, 4f, 30f);
 		Assert.True(Race.until(() => ai.isCrashed, 1f));
 		Assert.Equal(1, GameController.crashCount);
 		Assert.True(GameController.instance.crashParticle.isPlaying);

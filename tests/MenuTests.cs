@@ -138,7 +138,11 @@ public class MenuTests
 		Assert.False(ModeSelectController.instance.container.activeSelf);
 
 		using GameServer server = MenuRun.startServer();
+		Assert.StartsWith("https://", levels.levelDownloadUrl("desert"));
 		levels.buttonLevelClicked("desert");
+		// A second click while the bundle downloads leaves the selection to the first.
+		levels.buttonLevelClicked("desert");
+		Assert.False(ModeSelectController.instance.container.activeSelf);
 		Fixture.until(() => ModeSelectController.instance.container.activeSelf);
 		Assert.True(desert.isDownloaded);
 		Assert.False(desert.downloadIcon.activeSelf);
@@ -178,6 +182,14 @@ public class MenuTests
 		Host.Run(1.1f);
 		Assert.False(sound.miniGameMusicSource.isPlaying);
 		MenuSoundController.startMiniGameMusic();
+		Assert.Equal(0.25f, sound.miniGameMusicSource.volume);
+
+		// Started again while it fades, it plays on at the saved volume.
+		MenuSoundController.stopMiniGameMusic(true);
+		Host.Run(0.5f);
+		MenuSoundController.startMiniGameMusic();
+		Host.Run(1f);
+		Assert.True(sound.miniGameMusicSource.isPlaying);
 		Assert.Equal(0.25f, sound.miniGameMusicSource.volume);
 		Fixture.noErrors();
 	}

@@ -54,8 +54,7 @@ public static class Race
 		ai.transform.position = new Vector3(x, 0f, GameController.carController.getPosition().z + ahead);
 		ai.setSameDirection(sameDirection);
 		ai.speed = speed;
-		ai.switchStops(false);
-		ai.switchSignals(false);
+		typeof(TrafficController).GetMethod("resetAI", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(traffic, new object[] { ai });
 		ai.isActive = true;
 		return ai;
 	}
