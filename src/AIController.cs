@@ -78,8 +78,7 @@ public class AIController : MonoBehaviour
     /// </summary>
     public Rect rect {
         get {
-            Vector3 p =aiTransform.position;
-            return new Rect(p.x - halfWidth, aiTransform.position.z-halfLength, halfWidth * 2, halfLength*2);
+            return new Rect(aiTransform.position.x - halfWidth, aiTransform.position.z-halfLength, halfWidth * 2, halfLength*2);
                     
         }
     }
@@ -156,8 +155,7 @@ public class AIController : MonoBehaviour
                 // Always four tires, so tireTransforms needs at least four entries.
                 for (int i = 0; i < 4; i++)
                 {
-                    float roti = speed * Time.deltaTime * 20;
-                    tireTransforms[i].Rotate(roti, 0,0);
+                    tireTransforms[i].Rotate(speed * Time.deltaTime * 20, 0,0);
                 }
             }
 
@@ -178,8 +176,8 @@ public class AIController : MonoBehaviour
             }
             positionZ = aiTransform.position.z;
             playerPositionZ = playerTransform.position.z;
-            // Front bumper's z relative to the player. Below -0.5, the front bumper is at least
-            // 0.5 behind the player's position.
+            // Larger-z end of the car (its front bumper when same-direction) relative to the player.
+            // Below -0.5, that end is at least 0.5 behind the player's position.
             distanceToPlayer = (positionZ - playerPositionZ) + halfLength;
             if (ApplicationController.gameType != GameType.MULTIPLAYER)
             {
@@ -266,9 +264,8 @@ public class AIController : MonoBehaviour
                 // under 2.8.
                 if (distanceX < halfWidth + carController.halfWidth + 0.8f)
                 {
-                    Vector3 p = aiTransform.position;
                     // +1 when this car passed on the player's larger-x side, -1 otherwise.
-                    if (p.x>playerTransform.position.x)
+                    if (aiTransform.position.x>playerTransform.position.x)
                     {
                         GameController.playerMadeNearPass(1f);
                     }

@@ -110,8 +110,7 @@ public class MultiPlayerTrafficController : TrafficController
 		laneLengths = new float[4];
 		for (int v = 0; v < aiControllers.Count; v++) 
 		{
-			AIController ai = aiControllers[v];
-			positionAICar(ai, v);
+			positionAICar(aiControllers[v], v);
 		}
 		
 		// Wrap length is the longest lane, so every slot fits inside one loop of the road.
@@ -123,7 +122,7 @@ public class MultiPlayerTrafficController : TrafficController
 	void Update () {
 		float offset = GameController.multiplayerGameTime * globalSpeed;
 		// Cars are wrapped relative to a point 15 behind the player's car.
-		float gameSpeedRelativePosition = GameController.carController.getPosition().z - 15f;
+		float wrapReferenceZ = GameController.carController.getPosition().z - 15f;
 
 		int prevOffset = 0;
 		foreach(AIController ai in aiControllers)
@@ -133,7 +132,7 @@ public class MultiPlayerTrafficController : TrafficController
 			prevOffset = ai.multiplayerOffset;
 			// Number of whole loops to shift the car so it sits just ahead of that point; it
 			// changes each time the car wraps.
-			ai.multiplayerOffset = Mathf.CeilToInt((gameSpeedRelativePosition - sinPos) / totalLength);
+			ai.multiplayerOffset = Mathf.CeilToInt((wrapReferenceZ - sinPos) / totalLength);
 			float pos = sinPos + ai.multiplayerOffset * totalLength;
 
 			float xPos;

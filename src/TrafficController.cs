@@ -19,46 +19,46 @@ public class TrafficController : MonoBehaviour
 	private static TrafficController _instance;
 	
 	/// <summary>
-	/// Returns the rearmost car in the lane that overlaps the window from the player's front or
-	/// rear (per the sign of begin) to front plus end, or null.
+	/// Returns the rearmost car in the lane that overlaps the window from the given car's front or
+	/// rear (per the sign of begin) to its front plus end, or null.
 	/// </summary>
 	public AIController getAICarInArea(int laneIndex, float firstCarZ, float frontLength, float halfLength, float begin, float end)
 	{
-		float firstPosition = firstCarZ + frontLength;
-		float lastPosition = firstCarZ - halfLength;
-		float biggestZ;
+		float carFrontZ = firstCarZ + frontLength;
+		float carRearZ = firstCarZ - halfLength;
+		float windowStartZ;
 		if (begin < 0)
-			biggestZ = lastPosition + begin;
+			windowStartZ = carRearZ + begin;
 		else
-			biggestZ = firstPosition + begin;
-		float minZ = firstPosition + end;
-		int raceCarIndex = 0;
+			windowStartZ = carFrontZ + begin;
+		float windowEndZ = carFrontZ + end;
+		int rearmostIndex = 0;
 		float smallestZ = float.MaxValue;
 		float aiZ = 0;
-		float aiZ2 = 0;
-		float aiZ3 = 0;
+		float aiFrontZ = 0;
+		float aiRearZ = 0;
 		for (int i = 0; i < activeAI.Count; i++)
 		{
 			if (activeAI[i].currentLaneIndex == laneIndex)
 			{
 				aiZ = activeAI[i].transform.position.z;
-				aiZ2 = aiZ + activeAI[i].halfLength;
-				aiZ3 = aiZ - activeAI[i].halfLength;
+				aiFrontZ = aiZ + activeAI[i].halfLength;
+				aiRearZ = aiZ - activeAI[i].halfLength;
 
-				if (biggestZ <= aiZ2 && minZ >= aiZ3)
+				if (windowStartZ <= aiFrontZ && windowEndZ >= aiRearZ)
 				{
 					// float.MaxValue marks "nothing found yet", so a rear edge below zero still
 					// counts as a match.
-					if (aiZ3 < smallestZ)
+					if (aiRearZ < smallestZ)
 					{
-						smallestZ = aiZ3;
-						raceCarIndex = i;
+						smallestZ = aiRearZ;
+						rearmostIndex = i;
 					}
 				}
 			}
 		}
 		if (smallestZ < float.MaxValue)
-			return activeAI[raceCarIndex];
+			return activeAI[rearmostIndex];
 		else
 			return null;
 	}
@@ -121,18 +121,18 @@ public class TrafficController : MonoBehaviour
 
 	private bool isPositionSuitable(int laneIndex, float positionZ, AIController ai)
 	{
-		float indexZ;
-		float indexZ2;
+		float frontZ;
+		float rearZ;
 
 		if (laneIndex < 2 && ApplicationController.laneType == LaneType.TWOLANES)
 		{
-			indexZ = positionZ + ai.halfLength;
-			indexZ2 = positionZ - ai.halfLength;
+			frontZ = positionZ + ai.halfLength;
+			rearZ = positionZ - ai.halfLength;
 		}
 		else
 		{
-			indexZ = positionZ + ai.halfLength;
-			indexZ2 = positionZ - ai.halfLength;
+			frontZ = positionZ + ai.halfLength;
+			rearZ = positionZ - ai.halfLength;
 		}
 
 		for (int i = 0; i < activeAI.Count; i++)
@@ -140,22 +140,22 @@ public class TrafficController : MonoBehaviour
 			if (activeAI[i].currentLaneIndex == laneIndex)
 			{
 				float otherZ = activeAI[i].transform.position.z;
-				float otherZ2;
-				float otherZ3;
+				float otherFrontZ;
+				float otherRearZ;
 				
 				if (laneIndex < 2 && ApplicationController.laneType == LaneType.TWOLANES)
 				{
-					otherZ2 = otherZ + activeAI[i].halfLength;
-					otherZ3 = otherZ - activeAI[i].halfLength;
+					otherFrontZ = otherZ + activeAI[i].halfLength;
+					otherRearZ = otherZ - activeAI[i].halfLength;
 				}
 				else
 				{
-					otherZ2 = otherZ + activeAI[i].halfLength;
-					otherZ3 = otherZ - activeAI[i].halfLength;
+					otherFrontZ = otherZ + activeAI[i].halfLength;
+					otherRearZ = otherZ - activeAI[i].halfLength;
 				}
 
 				// Rejects a spawn whose extent comes within 15 units of any car in the same lane.
-				if (indexZ2 <= otherZ2 + 15 && indexZ >= otherZ3 - 15)
+				if (rearZ <= otherFrontZ + 15 && frontZ >= otherRearZ - 15)
 				{
 					return false;
 				}
@@ -215,8 +215,7 @@ public class TrafficController : MonoBehaviour
 		ai.currentBlinkDuration = 0;
 		ai.totalBlinkDuration = 0;
 		ai.canGiveScore = true;
-		Renderer[] renderers = ai.renderers;
-		foreach(Renderer r in renderers)
+		foreach(Renderer r in ai.renderers)
 			r.enabled = true;
 		ai.switchStops(false);
 		ai.switchSignals(false);
