@@ -38,8 +38,7 @@ public class CarController : MonoBehaviour
             // the car up again on every access.
             if (_cachedCarData == null)
             {
-                CarData carData = ApplicationController.getCarWithModel(model);
-                _cachedCarData = new CachedCarData(carData);
+                _cachedCarData = new CachedCarData(ApplicationController.getCarWithModel(model));
             }
             return _cachedCarData;
         }
@@ -120,12 +119,12 @@ public class CarController : MonoBehaviour
     private MeshRenderer[] renderers;
 
     /// <summary>
-    ///     Current total duration of the blink.
+    ///     Time since the renderers were last toggled during the blink.
     /// </summary>
     private float currentBlinkDuration;
 
     /// <summary>
-    ///     Provides blink every certain amount of time.
+    ///     Total time spent blinking; the car is vulnerable again once it reaches invulnerableDuration.
     /// </summary>
     private float totalBlinkDuration;
 
@@ -219,7 +218,7 @@ public class CarController : MonoBehaviour
     private bool isChangingGear;
 
     /// <summary>
-    ///     Width of the available road 
+    ///     Largest distance of the car's centre from the road's centre line.
     /// </summary>
     private float availableRoadWidth;
 
@@ -385,7 +384,7 @@ public class CarController : MonoBehaviour
 
         for (int i = 0; i < carData.exhaustPositions.Length; i++)
         {
-            muzzleParticleGO = Instantiate(muzzleParticlePrefab) as GameObject;
+            muzzleParticleGO = Instantiate(muzzleParticlePrefab);
             muzzleParticleGO.transform.parent = this.carTransform;
             muzzleParticleGO.transform.localPosition = carData.exhaustPositions[i];
             muzzleParticleSystems[i] = muzzleParticleGO.GetComponent<ParticleSystem>();
@@ -396,7 +395,7 @@ public class CarController : MonoBehaviour
         GameObject exhaustGO;
         for (int i = 0; i < carData.exhaustPositions.Length; i++)
         {
-            exhaustGO = Instantiate(exhaustPrefab) as GameObject;
+            exhaustGO = Instantiate(exhaustPrefab);
             exhaustGO.transform.parent = this.carTransform;
             exhaustGO.transform.localPosition = carData.exhaustPositions[i];
             exhaustControllers[i] = exhaustGO.GetComponent<ExhaustController>();
@@ -422,14 +421,14 @@ public class CarController : MonoBehaviour
             {
                 tireBackLeftTransform = tireTransform;
 
-                GameObject skidSmokePref = Instantiate(Resources.Load("Effects/skidSmoke") as GameObject) as GameObject;
-                skidSmokePref.transform.parent = carTransform;
-                skidSmokePref.transform.position = new Vector3(tireTransform.position.x, 0.02f, tireTransform.position.z - 0.2f);
+                GameObject skidSmokeGO = Instantiate(Resources.Load("Effects/skidSmoke") as GameObject);
+                skidSmokeGO.transform.parent = carTransform;
+                skidSmokeGO.transform.position = new Vector3(tireTransform.position.x, 0.02f, tireTransform.position.z - 0.2f);
 
-                skidLeftSmoke = skidSmokePref.GetComponent<ParticleSystem>();
+                skidLeftSmoke = skidSmokeGO.GetComponent<ParticleSystem>();
 
 
-                GameObject skidTrail = Instantiate(Resources.Load("Effects/skidTrail") as GameObject) as GameObject;
+                GameObject skidTrail = Instantiate(Resources.Load("Effects/skidTrail") as GameObject);
 
                 skidLeftTrailTransform = skidTrail.transform;
                 skidLeftTrail = skidTrail.GetComponent<Trail>();
@@ -439,14 +438,14 @@ public class CarController : MonoBehaviour
             {
                 tireBackRightTransform = tireTransform;
 
-                GameObject skidSmokePref = Instantiate(Resources.Load("Effects/skidSmoke") as GameObject) as GameObject;
-                skidSmokePref.transform.parent = carTransform;
-                skidSmokePref.transform.position = new Vector3(tireTransform.position.x, 0.02f, tireTransform.position.z - 0.2f);
+                GameObject skidSmokeGO = Instantiate(Resources.Load("Effects/skidSmoke") as GameObject);
+                skidSmokeGO.transform.parent = carTransform;
+                skidSmokeGO.transform.position = new Vector3(tireTransform.position.x, 0.02f, tireTransform.position.z - 0.2f);
 
-                skidRightSmoke = skidSmokePref.GetComponent<ParticleSystem>();
+                skidRightSmoke = skidSmokeGO.GetComponent<ParticleSystem>();
 
 
-                GameObject skidTrail = Instantiate(Resources.Load("Effects/skidTrail") as GameObject) as GameObject;
+                GameObject skidTrail = Instantiate(Resources.Load("Effects/skidTrail") as GameObject);
 
                 skidRightTrailTransform = skidTrail.transform;
                 skidRightTrail = skidTrail.GetComponent<Trail>();
@@ -722,7 +721,7 @@ public class CarController : MonoBehaviour
                 // by deltaTime), divided by 1.5 and 2 respectively. A faster lateral move
                 // therefore produces a stronger turn and lean, which approximates the steering
                 // tilt the player's car computes from input.
-                Quaternion target = Quaternion.Euler( nextCarPositionData.RotationX, (float)((carTransform.position.x - previousPos.x) / Time.deltaTime) / 1.5f, (float)((carTransform.position.x - previousPos.x) / Time.deltaTime) / 2.0f);
+                Quaternion target = Quaternion.Euler( nextCarPositionData.RotationX, ((carTransform.position.x - previousPos.x) / Time.deltaTime) / 1.5f, ((carTransform.position.x - previousPos.x) / Time.deltaTime) / 2.0f);
 
                 // A zero deltaTime makes the velocity terms above NaN. This check skips the
                 // frame's rotation, effects and score update in that case, so a NaN rotation never
@@ -1235,7 +1234,7 @@ public class CarController : MonoBehaviour
     private bool canHitRoadSide = true;
 
     /// <summary>
-    ///     Available width of the road excluding the curb.
+    ///     Half-width of the road excluding the curb.
     /// </summary>
     private float roadWidth = 7.0f;
 
@@ -1283,7 +1282,7 @@ public class CarController : MonoBehaviour
         float aiCarSpeed = aiController.speed;
         // This is the closing speed relative to the traffic car. Below 35 a same-direction contact
         // counts as a minor bump, not a crash.
-        float playerSpeed = currentSpeed - aiCarSpeed;
+        float relativeSpeed = currentSpeed - aiCarSpeed;
         bool hitFromBack = aiController.isSameDirection;
 
 
@@ -1296,7 +1295,7 @@ public class CarController : MonoBehaviour
             {
                 // An oncoming car always counts as a crash. A same-direction car counts only at a
                 // relative speed of 35 or more, and only if it is not already crashed.
-                if (!hitFromBack || (playerSpeed >= 35f && !aiController.isCrashed))
+                if (!hitFromBack || (relativeSpeed >= 35f && !aiController.isCrashed))
                 {
                     // oncoming car, or player is fast enough and ai is not hit yet
                     GameController.instance.recordCrash(collisionType, aiController, true);
@@ -1352,7 +1351,7 @@ public class CarController : MonoBehaviour
                     aiController.switchStops(true);
 
                 }
-                else if (playerSpeed < 35f && collisionType == CollisionType.RIGHT)
+                else if (relativeSpeed < 35f && collisionType == CollisionType.RIGHT)
                 {
                     if (!aiController.isCrashed)
                     {
@@ -1368,7 +1367,7 @@ public class CarController : MonoBehaviour
                     }
 
                 }
-                else if (playerSpeed < 35f && collisionType == CollisionType.LEFT)
+                else if (relativeSpeed < 35f && collisionType == CollisionType.LEFT)
                 {
                     if (!aiController.isCrashed)
                     {
@@ -1384,7 +1383,7 @@ public class CarController : MonoBehaviour
                     }
 
                 }
-                else if (playerSpeed < 35f && collisionType == CollisionType.FRONT)
+                else if (relativeSpeed < 35f && collisionType == CollisionType.FRONT)
                 {
                     // ai went wild and we crashed with its back
                     carStatus = CarStatus.SMALL_HIT;
@@ -1430,7 +1429,7 @@ public class CarController : MonoBehaviour
 
                     }
                 }
-                else if (playerSpeed < 35f && collisionType == CollisionType.BACK)
+                else if (relativeSpeed < 35f && collisionType == CollisionType.BACK)
                 {
                     // we are faster than ai and went crazy
                     carStatus = CarStatus.SMALL_HIT;
@@ -1625,7 +1624,7 @@ public class CarController : MonoBehaviour
             }
 
             // instantiate tire
-            GameObject newTire = Instantiate(tireResource) as GameObject;
+            GameObject newTire = Instantiate(tireResource);
             tires[i] = newTire.transform;
             newTire.transform.parent = tireContainer;
             // The tire is scaled relative to the container's height, against a mesh built for
@@ -1738,7 +1737,7 @@ public class CarController : MonoBehaviour
             opponentModelURL = "Cars/" + model + "_low";
         }
         GameObject opponentResource = Resources.Load(opponentModelURL) as GameObject;
-        GameObject opponentCarGameObject = Instantiate(opponentResource) as GameObject;
+        GameObject opponentCarGameObject = Instantiate(opponentResource);
 
         if(DataController.instance.qualityLevel == 0)
         {
@@ -1778,7 +1777,7 @@ public class CarController : MonoBehaviour
 
 
         GameObject carResource = Resources.Load(carModel) as GameObject;
-        GameObject carGameObject = Instantiate(carResource) as GameObject;
+        GameObject carGameObject = Instantiate(carResource);
 
 
         if(DataController.instance.qualityLevel == 0)

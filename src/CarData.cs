@@ -134,28 +134,28 @@ public class CarData {
 
 	public float upgradedAcceleration {
 		get {
-			// Each level adds 100 × 0.03 = 3.
-			return acceleration + (accelerationUpgradeLevel * 100f)*0.03f;
+			// Each level adds topAcceleration × 0.03, here 100 × 0.03 = 3.
+			return acceleration + (accelerationUpgradeLevel * Constants.topAcceleration)*0.03f;
 		}
 	}
 
 	public float upgradedBraking {
 		get {
-			// Each level adds 250 × 0.03 = 7.5.
-			return braking + (brakingUpgradeLevel * 250f)*0.03f;
+			// Each level adds topBraking × 0.03, here 250 × 0.03 = 7.5.
+			return braking + (brakingUpgradeLevel * Constants.topBraking)*0.03f;
 		}
 	}
 
 	public float upgradedHandling {
 		get {
-			return handling + (handlingUpgradeLevel * 250f)*0.03f;
+			return handling + (handlingUpgradeLevel * Constants.topHandling)*0.03f;
 		}
 	}
 
 	public float upgradedMaxSpeed {
 		get {
-			// Each level adds 260 × 0.03 = 7.8.
-			return maxSpeed + (maxSpeedUpgradeLevel * 260f)*0.03f;
+			// Each level adds topMaxSpeed × 0.03, here 260 × 0.03 = 7.8.
+			return maxSpeed + (maxSpeedUpgradeLevel * Constants.topMaxSpeed)*0.03f;
 		}
 	}
 

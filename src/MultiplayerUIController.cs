@@ -123,19 +123,18 @@ public class MultiplayerUIController : MonoBehaviour {
         }
         else {
             // Each recorded car sample takes 4 bytes, so 100 samples give 400 bytes.
-            byte[] carPositios = new byte[GameController.multiplayerDataCar.ToArray().Length * 4];
-            Buffer.BlockCopy(GameController.multiplayerDataCar.ToArray(), 0, carPositios, 0, carPositios.Length);
+            byte[] carPositions = new byte[GameController.multiplayerDataCar.ToArray().Length * 4];
+            Buffer.BlockCopy(GameController.multiplayerDataCar.ToArray(), 0, carPositions, 0, carPositions.Length);
             
             var data = GameController.multiplayerDataEvents.ToArray();
             // Each event packs into a fixed 11-byte slot, so 20 events give 220 bytes. BlockCopy
             // throws if Serialize returns fewer than 11 bytes, and anything past 11 is dropped.
             byte[] ingameData = new byte[data.Length * 11];
             for (int i = 0; i < data.Length; i++) {
-                var d = data[i].Serialize();
-                Buffer.BlockCopy(d, 0, ingameData, i * 11, 11);
+                Buffer.BlockCopy(data[i].Serialize(), 0, ingameData, i * 11, 11);
             }
             
-            MultiplayerConnection.Instance.SaveGame(carPositios, ingameData, didWin, true);
+            MultiplayerConnection.Instance.SaveGame(carPositions, ingameData, didWin, true);
             GameController.isRecording = false;
         }
         
@@ -413,29 +412,29 @@ public class MultiplayerUIController : MonoBehaviour {
         // handling and braking, 8 for nitro. A max speed of 195 fills 0.75. FG bars take the
         // catalogue stats for the model, UG bars the values in CarData, and Image.fillAmount
         // clamps to 0..1.
-        endingSelfStats.maxSpeedFG.fillAmount = selfCarData.maxSpeed / 260f;
-        endingSelfStats.accelerationFG.fillAmount = selfCarData.acceleration / 100f;
-        endingSelfStats.handlingFG.fillAmount = selfCarData.handling / 250f;
-        endingSelfStats.brakingFG.fillAmount = selfCarData.braking / 250f;
-        endingSelfStats.nitroFG.fillAmount = selfCarData.nitro / 8f;
-        endingSelfStats.maxSpeedUG.fillAmount = MultiplayerConnection.CarData.MaxSpeed / 260f;
-        endingSelfStats.accelerationUG.fillAmount = MultiplayerConnection.CarData.Acceleration / 100f;
-        endingSelfStats.handlingUG.fillAmount = MultiplayerConnection.CarData.Handling / 250f;
-        endingSelfStats.brakingUG.fillAmount = MultiplayerConnection.CarData.Braking / 250f;
-        endingSelfStats.nitroUG.fillAmount = MultiplayerConnection.CarData.Nitro / 8f;
+        endingSelfStats.maxSpeedFG.fillAmount = selfCarData.maxSpeed / Constants.topMaxSpeed;
+        endingSelfStats.accelerationFG.fillAmount = selfCarData.acceleration / Constants.topAcceleration;
+        endingSelfStats.handlingFG.fillAmount = selfCarData.handling / Constants.topHandling;
+        endingSelfStats.brakingFG.fillAmount = selfCarData.braking / Constants.topBraking;
+        endingSelfStats.nitroFG.fillAmount = selfCarData.nitro / Constants.topNitro;
+        endingSelfStats.maxSpeedUG.fillAmount = MultiplayerConnection.CarData.MaxSpeed / Constants.topMaxSpeed;
+        endingSelfStats.accelerationUG.fillAmount = MultiplayerConnection.CarData.Acceleration / Constants.topAcceleration;
+        endingSelfStats.handlingUG.fillAmount = MultiplayerConnection.CarData.Handling / Constants.topHandling;
+        endingSelfStats.brakingUG.fillAmount = MultiplayerConnection.CarData.Braking / Constants.topBraking;
+        endingSelfStats.nitroUG.fillAmount = MultiplayerConnection.CarData.Nitro / Constants.topNitro;
         
         // Same scales as the self bars, so the two cars compare directly.
         CarData opponentCarData = ApplicationController.getCarWithModel(MultiplayerConnection.OpponentCarData.CarModel);
-        endingOpponentStats.maxSpeedFG.fillAmount = opponentCarData.maxSpeed / 260f;
-        endingOpponentStats.accelerationFG.fillAmount = opponentCarData.acceleration / 100f;
-        endingOpponentStats.handlingFG.fillAmount = opponentCarData.handling / 250f;
-        endingOpponentStats.brakingFG.fillAmount = opponentCarData.braking / 250f;
-        endingOpponentStats.nitroFG.fillAmount = opponentCarData.nitro / 8f;
-        endingOpponentStats.maxSpeedUG.fillAmount = MultiplayerConnection.OpponentCarData.MaxSpeed / 260f;
-        endingOpponentStats.accelerationUG.fillAmount = MultiplayerConnection.OpponentCarData.Acceleration / 100f;
-        endingOpponentStats.handlingUG.fillAmount = MultiplayerConnection.OpponentCarData.Handling / 250f;
-        endingOpponentStats.brakingUG.fillAmount = MultiplayerConnection.OpponentCarData.Braking / 250f;
-        endingOpponentStats.nitroUG.fillAmount = MultiplayerConnection.OpponentCarData.Nitro / 8f;
+        endingOpponentStats.maxSpeedFG.fillAmount = opponentCarData.maxSpeed / Constants.topMaxSpeed;
+        endingOpponentStats.accelerationFG.fillAmount = opponentCarData.acceleration / Constants.topAcceleration;
+        endingOpponentStats.handlingFG.fillAmount = opponentCarData.handling / Constants.topHandling;
+        endingOpponentStats.brakingFG.fillAmount = opponentCarData.braking / Constants.topBraking;
+        endingOpponentStats.nitroFG.fillAmount = opponentCarData.nitro / Constants.topNitro;
+        endingOpponentStats.maxSpeedUG.fillAmount = MultiplayerConnection.OpponentCarData.MaxSpeed / Constants.topMaxSpeed;
+        endingOpponentStats.accelerationUG.fillAmount = MultiplayerConnection.OpponentCarData.Acceleration / Constants.topAcceleration;
+        endingOpponentStats.handlingUG.fillAmount = MultiplayerConnection.OpponentCarData.Handling / Constants.topHandling;
+        endingOpponentStats.brakingUG.fillAmount = MultiplayerConnection.OpponentCarData.Braking / Constants.topBraking;
+        endingOpponentStats.nitroUG.fillAmount = MultiplayerConnection.OpponentCarData.Nitro / Constants.topNitro;
     }
 
     void UpdateMultipliers() {
@@ -474,24 +473,24 @@ public class MultiplayerUIController : MonoBehaviour {
     }
 
     void UpdateProgress() {
-        float f = 0f;
-        float f2 = 0f;
+        float selfProgress = 0f;
+        float opponentProgress = 0f;
         // Progress is the share of the target reached, so 300 of 1,200 places the marker at 0.25
         // of the bar height. Self runs at x 0.25 and the opponent at 0.75.
         if (MultiplayerConnection.SelectedRoomType.TargetDistance > 0) {
-            f = GameController.carController.getDistance() / MultiplayerConnection.SelectedRoomType.TargetDistance;
-            f2 = GameController.opponentController.getDistance() / MultiplayerConnection.SelectedRoomType.TargetDistance;
+            selfProgress = GameController.carController.getDistance() / MultiplayerConnection.SelectedRoomType.TargetDistance;
+            opponentProgress = GameController.opponentController.getDistance() / MultiplayerConnection.SelectedRoomType.TargetDistance;
         }
         else {
-            f = GameController.selfScore / MultiplayerConnection.SelectedRoomType.TargetPoint;
-            f2 = GameController.opponentScore / MultiplayerConnection.SelectedRoomType.TargetPoint;
+            selfProgress = GameController.selfScore / MultiplayerConnection.SelectedRoomType.TargetPoint;
+            opponentProgress = GameController.opponentScore / MultiplayerConnection.SelectedRoomType.TargetPoint;
         }
-        Vector2 vec = new Vector2(0.25f, f);
-        progressSelf.anchorMax = vec;
-        progressSelf.anchorMin = vec;
-        vec = new Vector2(0.75f, f2);
-        progressOpponent.anchorMax = vec;
-        progressOpponent.anchorMin = vec;
+        Vector2 anchor = new Vector2(0.25f, selfProgress);
+        progressSelf.anchorMax = anchor;
+        progressSelf.anchorMin = anchor;
+        anchor = new Vector2(0.75f, opponentProgress);
+        progressOpponent.anchorMax = anchor;
+        progressOpponent.anchorMin = anchor;
     }
 
     void UpdateScores() {

@@ -104,7 +104,7 @@ public class SyncedData
 		form.AddField("ad_clicks", DataController.instance.adClicks);
 		form.AddField("referrer", DataController.instance.referrer);
 		form.AddField("language", I2.Loc.LocalizationManager.CurrentLanguageCode);
-		form.AddField("version", 69);
+		form.AddField("version", Constants.versionCode);
 		form.AddField("quality", DataController.instance.qualityLevel);
 		form.AddField("coin_transactions", DataController.instance.latestCointransactions);
 
@@ -146,34 +146,34 @@ public class SyncedData
 		bool campaignChanged = false;
 		bool videoSettingsChanged = false;
 
-		foreach (FieldInfo pInfo in fields)
+		foreach (FieldInfo fieldInfo in fields)
 		{
 			// Values are compared by their JSON text, so lists with equal contents count as
 			// unchanged even though they are different objects.
-			object myVal = pInfo.GetValue(this);
-			object theirVal = pInfo.GetValue(data);
+			object myVal = fieldInfo.GetValue(this);
+			object theirVal = fieldInfo.GetValue(data);
 			string myValString = JsonConvert.SerializeObject(myVal);
 			string theirValString = JsonConvert.SerializeObject(theirVal);
 			if (isReady)
 			{
 				// The else-if chain lets a field set at most one flag, which is enough since each
 				// flag matches different field names.
-				if (!skusChanged && pInfo.Name.Equals("skus") && !myValString.Equals(theirValString))
+				if (!skusChanged && fieldInfo.Name.Equals("skus") && !myValString.Equals(theirValString))
 					skusChanged = true;
-				else if (!exitAppsChanged && pInfo.Name.Equals("exitApps") && !myValString.Equals(theirValString))
+				else if (!exitAppsChanged && fieldInfo.Name.Equals("exitApps") && !myValString.Equals(theirValString))
 					exitAppsChanged = true;
-				else if (!freeOffersChanged && pInfo.Name.Equals("freeOffers") && !myValString.Equals(theirValString))
+				else if (!freeOffersChanged && fieldInfo.Name.Equals("freeOffers") && !myValString.Equals(theirValString))
 					freeOffersChanged = true;
-				else if (!campaignChanged && pInfo.Name.StartsWith("campaign") && !myValString.Equals(theirValString))
+				else if (!campaignChanged && fieldInfo.Name.StartsWith("campaign") && !myValString.Equals(theirValString))
 					campaignChanged = true;
-				else if (!videoSettingsChanged && pInfo.Name.Equals("videosEnabled") && !myValString.Equals(theirValString))
+				else if (!videoSettingsChanged && fieldInfo.Name.Equals("videosEnabled") && !myValString.Equals(theirValString))
 					videoSettingsChanged = true;
 			}
 		
 			// A null incoming value keeps the current one, so omitted lists or strings are not
 			// wiped; value types such as int and bool are always overwritten.
 			if (theirVal != null)
-				pInfo.SetValue(this, theirVal);
+				fieldInfo.SetValue(this, theirVal);
 		}
 
 		// Events fire only after all fields are copied, so handlers see the complete new settings.
