@@ -132,8 +132,8 @@ public class GarageCameraController : MonoBehaviour {
 			distance = Mathf.Lerp(distance, targetDistance, Time.deltaTime * zoomSpeed);
 		}
 
-		// Damping runs even while canMove is false. Each coroutine also clears the velocity when
-		// it starts.
+		// Damping runs even while canMove is false. setCameraType also clears the velocity before
+		// it starts a camera coroutine.
 		cursorVelocity.x = Mathf.Lerp(cursorVelocity.x, 0, Time.deltaTime * dampening.x);
 		cursorVelocity.y = Mathf.Lerp(cursorVelocity.y, 0, Time.deltaTime * dampening.y);
 

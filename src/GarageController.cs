@@ -59,7 +59,7 @@ public class GarageController : MonoBehaviour
 		if (carGO != null)
 			Destroy(carGO);
 
-		carGO = Instantiate(Resources.Load("Cars/" + carModel) as GameObject) as GameObject;
+		carGO = Instantiate(Resources.Load("Cars/" + carModel) as GameObject);
 		carGO.transform.SetParent(carPosition, false);
 
 		CarController carController = carGO.GetComponent<CarController>();

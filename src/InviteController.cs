@@ -218,7 +218,7 @@ public class InviteController : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
 
-        //set all as active or not
+        //finish every earned key: full fill, normal scale
         for (int i = 0; i < codeCount; i++)
         {
             keyOn[i].fillAmount = codeCount > i ? 1f : 0f;

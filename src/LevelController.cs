@@ -156,7 +156,7 @@ public class LevelController : MonoBehaviour
                 if (tile.tileType == tileType)
                 {
                     //make a copy of that tile
-                    GameObject tileGO = Instantiate(tile.gameObject) as GameObject;
+                    GameObject tileGO = Instantiate(tile.gameObject);
                     tileGO.name = tile.name;
 
                     tileGO.transform.SetParent(transform, true);
@@ -190,7 +190,7 @@ public class LevelController : MonoBehaviour
             if (tile.tileType == tileType)
             {
                 //make a copy of that tile
-                GameObject tileGO = Instantiate(tile.gameObject) as GameObject;
+                GameObject tileGO = Instantiate(tile.gameObject);
                 tileGO.name = tile.name;
                 
                 tileGO.transform.SetParent(transform, true);
@@ -253,12 +253,12 @@ public class LevelController : MonoBehaviour
     {
         RenderSettings.fogColor = fogColor;
         
-        LightmapData testLightmapData = new LightmapData();
-        testLightmapData.lightmapFar = lightmapTexture;
+        LightmapData lightmapData = new LightmapData();
+        lightmapData.lightmapFar = lightmapTexture;
         
         LightmapSettings.lightProbes = lightprobes;
         LightmapSettings.lightmapsMode = LightmapsMode.NonDirectional;
-        LightmapSettings.lightmaps = new LightmapData[]{ testLightmapData };
+        LightmapSettings.lightmaps = new LightmapData[]{ lightmapData };
         
         Shader.SetGlobalTexture("_ReflectionTex", reflectionTexture);
         
@@ -268,8 +268,7 @@ public class LevelController : MonoBehaviour
 
         List<LevelTile> tileCopies = new List<LevelTile>();
         
-        LevelTile[] tempTiles = GetComponentsInChildren<LevelTile>();
-        foreach (LevelTile tile in tempTiles)
+        foreach (LevelTile tile in GetComponentsInChildren<LevelTile>())
         {
             usableTiles.Add(tile);
         }
@@ -280,7 +279,7 @@ public class LevelController : MonoBehaviour
             // of one type can be laid without creating new objects.
             for (int i = 0; i < Mathf.Max(tile.maxRepeat, 2); i++)
             {
-                GameObject tileGO = Instantiate(tile.gameObject) as GameObject;
+                GameObject tileGO = Instantiate(tile.gameObject);
                 tileGO.name = tile.name;
                 
                 tileGO.transform.SetParent(transform, true);

@@ -6,7 +6,7 @@ public class LoaderController : MonoBehaviour
     public GameObject UserDataPrefab;
 
     /// <summary>
-    /// Waits one second before loading the main menu, then creates the persistent user data object.
+    /// Waits one second, creates the persistent user data object, then loads the main menu.
     /// </summary>
     IEnumerator Start () {
         yield return new WaitForSeconds(1f);
@@ -21,7 +21,7 @@ public class LoaderController : MonoBehaviour
     {
         if(UserDataPrefab!=null)
         {
-            GameObject UserData = Instantiate (UserDataPrefab) as GameObject;
+            GameObject UserData = Instantiate (UserDataPrefab);
             // Kept across scene loads so later scenes can find it.
             DontDestroyOnLoad (UserData);
         }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Draws the licence plate text onto the plate texture of the car being shown.
+/// Holds the licence plate text of the car being shown.
 /// </summary>
 public class PlateRenderer : MonoBehaviour
 {

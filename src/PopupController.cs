@@ -48,7 +48,7 @@ public class PopupController : MonoBehaviour
 	public static void addButton(string text, UnityAction callback, PopupButtonColor color)
 	{
 		PopupController popup = instance;
-		Button button = Instantiate(popup.buttonTemplate) as Button;
+		Button button = Instantiate(popup.buttonTemplate);
 		button.transform.SetParent(popup.buttonsContainer, false);
 		button.gameObject.SetActive(true);
 		button.GetComponentInChildren<Text>().text = text;

@@ -25,7 +25,7 @@ public class Studio : MonoBehaviour {
 		{
 			Destroy(carGO);
 		}
-		carGO = (GameObject)Instantiate(Resources.Load("Cars/"+cars[current]) as GameObject);
+		carGO = Instantiate(Resources.Load("Cars/"+cars[current]) as GameObject);
 
 		CarController controller = carGO.GetComponent<CarController>();
 		CarDecal decal = new CarDecal{folder = "0"};

@@ -29,7 +29,7 @@ public class TireStudio : MonoBehaviour
 
 		// Expects a prefab at Resources/Tires/<name>/model and a scene object named "carPos"; the
 		// previous model is destroyed first so only one is shown.
-		carGO = Instantiate(Resources.Load("Tires/" + cars[current] + "/model") as GameObject) as GameObject;
+		carGO = Instantiate(Resources.Load("Tires/" + cars[current] + "/model") as GameObject);
 		carGO.transform.parent = GameObject.Find("carPos").transform;
 		carGO.transform.localPosition = Vector3.zero;
 		carGO.transform.localEulerAngles = Vector3.zero;
