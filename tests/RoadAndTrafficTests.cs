@@ -79,11 +79,11 @@ public class RoadAndTrafficTests
 	[Fact]
 	public void carsFollowASlowerCarWithStopLightsAndAreRecycledFarBehind()
 	{
-		CarController car = Race.startEmpty();
+		Race.startEmpty();
 		TrafficController traffic = TrafficController.instance;
-		AIController slow = Race.place(3, 5.03f, 70f, 30f);
-		AIController fast = Race.place(3, 5.03f, 30f, 60f);
-		AIController behind = Race.place(0, -5.03f, -5f, 10f);
+		AIController slow = Race.place(3, GameScene.lanePositions[3], 70f, 30f);
+		AIController fast = Race.place(3, GameScene.lanePositions[3], 30f, 60f);
+		AIController behind = Race.place(0, GameScene.lanePositions[0], -5f, 10f);
 		bool braked = false;
 		for (int i = 0; i < 60 * 4; i++)
 		{

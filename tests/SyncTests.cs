@@ -34,7 +34,7 @@ public class SyncTests
 	}
 
 	/// <summary>
-	/// Counts every settings event raised while the action runs.
+	/// Lists every settings event raised while the action runs, in order.
 	/// </summary>
 	static List<string> eventsDuring(System.Action action)
 	{

@@ -31,6 +31,4 @@ namespace UnityEngine
 
 	/// <summary>Resumes at the end of the frame, after LateUpdate.</summary>
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-	/// <summary>Resumes next frame (there is no separate physics step here).</summary>
 }

@@ -26,8 +26,7 @@ namespace I2.Loc
 					}
 				}
 			}
-			string text;
-			return terms.TryGetValue(term, out text) ? text : term;
+			return terms.TryGetValue(term, out string text) ? text : term;
 		}
 
 		public static string congratulations { get { return get("congratulations"); } }
